@@ -110,7 +110,7 @@ public class FBHandler : MonoBehaviour
         {
             InitInstance();
         }
-        else if (GameObject.Find("FBHandlerDestroy") && name == "FBHandler")
+        else if (GameObject.Find("FBHandlerDontDestroy") && name == "FBHandler")
         {
             // DestroyImmediate is followed by a return so the duplicate never calls FB.Init a
             // second time.

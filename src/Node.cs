@@ -3,7 +3,7 @@ using UnityEngine;
 public class Node : MonoBehaviour
 {
     //The type of nodes we can have, not sure if i even use these
-    public enum nodeType {NORMAL, MAILBOX, START, EXTRAPLAYER, JACKPOT};
+    public enum nodeType {EMPTY, MAILBOX, START, EXTRAPLAYER, JACKPOT};
 
     /// <summary>
     /// Fall speed is in units per frame, not per second, since it is subtracted from y without

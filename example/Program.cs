@@ -1,0 +1,147 @@
+// The start: does the engine's part of starting the game. It registers the handler objects of
+// every scene, loads "Title Scene", runs the frame loop, and reads typed lines that stand for the
+// player's clicks and typing:
+//   click <object> <method> [args]   press a button, e.g. click TitleSceneHandler ClickPlay
+//   type <object> <field> <text>     type into an input field of a handler
+//   key <Return|Tab|Escape>          press a key
+//   show                             the active scene and the texts that are visible
+//   wait <seconds>                   let the game run
+//   quit
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Scenes.Register();
+        SceneManager.LoadScene("Title Scene");
+        EngineLoop.Frame();
+
+        BlockingCollection<string> lines = new BlockingCollection<string>();
+        Thread reader = new Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null) lines.Add(line);
+            lines.CompleteAdding();
+        });
+        reader.IsBackground = true;
+        reader.Start();
+
+        while (true)
+        {
+            string line;
+            if (lines.TryTake(out line, 33))
+            {
+                if (!Run(line.Trim())) return;
+            }
+            else if (lines.IsCompleted) return;
+            EngineLoop.Frame();
+        }
+    }
+
+    /// <summary>Runs one typed line; false on quit.</summary>
+    public static bool Run(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return true;
+        switch (words[0])
+        {
+            case "quit":
+                return false;
+            case "show":
+                Show();
+                break;
+            case "wait":
+                DateTime until = DateTime.Now.AddSeconds(double.Parse(words[1]));
+                while (DateTime.Now < until)
+                {
+                    EngineLoop.Frame();
+                    Thread.Sleep(16);
+                }
+                break;
+            case "key":
+                EngineLoop.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                break;
+            case "click":
+                Click(words[1], words[2], words.Skip(3).ToArray());
+                break;
+            case "type":
+                Type(words[1], words[2], string.Join(" ", words.Skip(3)));
+                break;
+            default:
+                Console.WriteLine("? click, type, key, show, wait, quit");
+                break;
+        }
+        return true;
+    }
+
+    /// <summary>The object of that name, or its persistent copy.</summary>
+    static GameObject Find(string name)
+    {
+        GameObject go = GameObject.Find(name) ?? GameObject.Find(name + "DontDestroy");
+        if (go == null) Console.WriteLine("no active object " + name);
+        return go;
+    }
+
+    static void Click(string objectName, string method, string[] args)
+    {
+        GameObject go = Find(objectName);
+        if (go == null) return;
+        foreach (MonoBehaviour script in go.GetComponentsInChildren<MonoBehaviour>().Where(s => s.gameObject == go))
+        {
+            MethodInfo m = script.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+            if (m == null && args.Length > 1)
+            {
+                // The rest of the line is one text argument.
+                m = script.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1);
+                args = new[] { string.Join(" ", args) };
+            }
+            if (m == null) continue;
+            object[] values = m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+            try
+            {
+                m.Invoke(script, values);
+            }
+            catch (TargetInvocationException e)
+            {
+                EngineLoop.LogException(e.InnerException);
+            }
+            return;
+        }
+        Console.WriteLine("no method " + method + " on " + objectName);
+    }
+
+    static void Type(string objectName, string field, string text)
+    {
+        GameObject go = Find(objectName);
+        if (go == null) return;
+        foreach (MonoBehaviour script in go.GetComponentsInChildren<MonoBehaviour>().Where(s => s.gameObject == go))
+        {
+            FieldInfo f = script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            InputField input = f == null ? null : f.GetValue(script) as InputField;
+            if (input == null) continue;
+            input.text = text;
+            return;
+        }
+        Console.WriteLine("no input field " + field + " on " + objectName);
+    }
+
+    static void Show()
+    {
+        Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+        foreach (GameObject go in EngineLoop.Objects.Where(o => o.activeInHierarchy))
+        {
+            foreach (Text t in go.GetComponentsInChildren<Text>().Where(c => c.gameObject == go && c.text != string.Empty))
+                Console.WriteLine("  " + go.name + ": " + t.text);
+            foreach (InputField t in go.GetComponentsInChildren<InputField>().Where(c => c.gameObject == go && c.text != string.Empty))
+                Console.WriteLine("  " + go.name + " [input]: " + t.text);
+        }
+    }
+}
