@@ -96,26 +96,49 @@ public static class Program
         if (go == null) return;
         foreach (MonoBehaviour script in go.GetComponentsInChildren<MonoBehaviour>().Where(s => s.gameObject == go))
         {
-            MethodInfo m = script.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-            if (m == null && args.Length > 1)
+            foreach (MethodInfo m in script.GetType().GetMethods().Where(x => x.Name == method).OrderByDescending(x => x.GetParameters().Length))
             {
-                // The rest of the line is one text argument.
-                m = script.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1);
-                args = new[] { string.Join(" ", args) };
+                object[] values = Bind(m.GetParameters(), args);
+                if (values == null) continue;
+                try
+                {
+                    m.Invoke(script, values);
+                }
+                catch (TargetInvocationException e)
+                {
+                    EngineLoop.LogException(e.InnerException);
+                }
+                return;
             }
-            if (m == null) continue;
-            object[] values = m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
-            try
-            {
-                m.Invoke(script, values);
-            }
-            catch (TargetInvocationException e)
-            {
-                EngineLoop.LogException(e.InnerException);
-            }
-            return;
         }
         Console.WriteLine("no method " + method + " on " + objectName);
+    }
+
+    /// <summary>
+    /// The typed words as the method's arguments: the last one takes the rest of the line, so a
+    /// text can have spaces, and a missing optional one takes its default. Null when they do not fit.
+    /// </summary>
+    static object[] Bind(ParameterInfo[] ps, string[] args)
+    {
+        int required = ps.Count(p => !p.IsOptional);
+        if (ps.Length == 0) return args.Length == 0 ? new object[0] : null;
+        for (int used = Math.Min(ps.Length, args.Length); used >= Math.Max(required, 1); used--)
+        {
+            object[] values = ps.Select(p => p.IsOptional ? p.DefaultValue : null).ToArray();
+            try
+            {
+                for (int i = 0; i < used; i++)
+                {
+                    string arg = i == used - 1 ? string.Join(" ", args.Skip(i)) : args[i];
+                    values[i] = Convert.ChangeType(arg, ps[i].ParameterType);
+                }
+                return values;
+            }
+            catch (FormatException)
+            {
+            }
+        }
+        return null;
     }
 
     static void Type(string objectName, string field, string text)

@@ -100,6 +100,8 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type);
             c.go = this;
             components.Add(c);
+            // A text mesh is drawn by the mesh renderer that the engine adds with it.
+            if (c is TextMesh && GetComponent<Renderer>() == null) AddComponent<MeshRenderer>();
             if (!asset) EngineLoop.Wake(c);
             return c;
         }
