@@ -4,6 +4,7 @@
 //   click <object> <method> [args]   press a button, e.g. click TitleSceneHandler ClickPlay
 //   type <object> <field> <text>     type into an input field of a handler
 //   key <Return|Tab|Escape>          press a key
+//   focus <on|off>                   the window gains or loses the focus
 //   show                             the active scene and the texts that are visible
 //   wait <seconds>                   let the game run
 //   quit
@@ -69,6 +70,9 @@ public static class Program
             case "key":
                 EngineLoop.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
                 break;
+            case "focus":
+                EngineLoop.Focus(words[1] == "on");
+                break;
             case "click":
                 Click(words[1], words[2], words.Skip(3).ToArray());
                 break;
@@ -76,7 +80,7 @@ public static class Program
                 Type(words[1], words[2], string.Join(" ", words.Skip(3)));
                 break;
             default:
-                Console.WriteLine("? click, type, key, show, wait, quit");
+                Console.WriteLine("? click, type, key, focus, show, wait, quit");
                 break;
         }
         return true;
@@ -162,9 +166,20 @@ public static class Program
         foreach (GameObject go in EngineLoop.Objects.Where(o => o.activeInHierarchy))
         {
             foreach (Text t in go.GetComponentsInChildren<Text>().Where(c => c.gameObject == go && c.text != string.Empty))
-                Console.WriteLine("  " + go.name + ": " + t.text);
+                Console.WriteLine("  " + Path(go) + ": " + t.text);
             foreach (InputField t in go.GetComponentsInChildren<InputField>().Where(c => c.gameObject == go && c.text != string.Empty))
-                Console.WriteLine("  " + go.name + " [input]: " + t.text);
+                Console.WriteLine("  " + Path(go) + " [input]: " + t.text);
         }
+    }
+
+    /// <summary>Where an object stands, e.g. LobbyHandler2/allPlayersListScript/ListedPlayerName/nameOnUI.</summary>
+    static string Path(GameObject go)
+    {
+        string path = go.name;
+        for (Transform t = go.transform.parent; t != null; t = t.parent)
+        {
+            if (t.name != "(blank)") path = t.name + "/" + path;
+        }
+        return path;
     }
 }

@@ -115,6 +115,11 @@ public class Globals : MonoBehaviour {
 
     public bool canSendTutBonus = true;
 
+    //Server addresses: the chat server and the game servers on serverHost, the web services at webUrl
+    public string serverHost = "localhost";
+    public int chatPort = 7000;
+    public string webUrl = "http://localhost:7001/";
+
     //FB Variables/////////////
     public bool useTestServer;
     public bool facebookEnabled;

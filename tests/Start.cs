@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -52,4 +54,22 @@ public static class Start
     }
 
     public static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+    /// <summary>Runs frames until the condition holds, for up to five seconds.</summary>
+    public static void Until(Func<bool> condition, string what)
+    {
+        DateTime end = DateTime.Now.AddSeconds(5);
+        while (!condition() && DateTime.Now < end)
+        {
+            EngineLoop.Frame(0.02f);
+            Thread.Sleep(5);
+        }
+        Assert.True(condition(), "still waiting for " + what);
+    }
+
+    /// <summary>A scene field of a handler, as the scene wires it.</summary>
+    public static T Field<T>(object handler, string name)
+    {
+        return (T)handler.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(handler);
+    }
 }

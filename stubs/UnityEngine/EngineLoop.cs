@@ -48,6 +48,15 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { keysDown.Add(key); }
 
+        /// <summary>The application loses or regains the focus.</summary>
+        public static void Focus(bool focus)
+        {
+            foreach (MonoBehaviour b in Behaviours())
+            {
+                if (!b.destroyed && b.awoken) Call(b, "OnApplicationFocus", focus);
+            }
+        }
+
         /// <summary>One frame with the real time since the last one.</summary>
         public static void Frame()
         {
