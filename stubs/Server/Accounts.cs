@@ -18,8 +18,22 @@ namespace StandIn
         public readonly List<string> Ignores = new List<string>();
     }
 
+    /// <summary>One player's figures in one finished game, as a game server tracked them.</summary>
+    public class GameResult
+    {
+        public string Name;
+        public int Points;
+        public int Money;
+        public int Stage;
+        public bool Won;
+        public DateTime Finished = DateTime.Now;
+    }
+
     public class Accounts
     {
+        /// <summary>The games that the stand-in game servers finished, and the tutorial bonuses.</summary>
+        public readonly List<GameResult> Results = new List<GameResult>();
+
         private readonly Dictionary<string, Account> byName = new Dictionary<string, Account>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>Null when made, else the reason it was refused.</summary>

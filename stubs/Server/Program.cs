@@ -37,12 +37,14 @@ namespace StandIn
         public Accounts Accounts = new Accounts();
         public ChatServer Chat;
         public WebServices Web;
+        public GameServers Games;
 
         /// <summary>Port 0 in the settings takes a free port.</summary>
         public static Servers Start(Settings settings)
         {
             Servers s = new Servers();
             s.Web = new WebServices(s, settings.WebPort);
+            s.Games = new GameServers(s);
             s.Chat = new ChatServer(s, settings);
             return s;
         }
@@ -51,6 +53,7 @@ namespace StandIn
         {
             Chat.Stop();
             Web.Stop();
+            Games.Stop();
         }
     }
 }
