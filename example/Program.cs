@@ -2,6 +2,8 @@
 // every scene, loads "Title Scene", runs the frame loop, and reads typed lines that stand for the
 // player's clicks and typing:
 //   click <object> <method> [args]   press a button, e.g. click TitleSceneHandler ClickPlay
+//   row <text> <method> [args]       press a button on the list row that shows the text,
+//                                    e.g. row game_2 ClickJoin (the second room's Join)
 //   type <object> <field> <text>     type into an input field of a handler
 //   key <Return|Tab|Escape>          press a key
 //   focus <on|off>                   the window gains or loses the focus
@@ -76,11 +78,14 @@ public static class Program
             case "click":
                 Click(words[1], words[2], words.Skip(3).ToArray());
                 break;
+            case "row":
+                Row(words[1], words[2], words.Skip(3).ToArray());
+                break;
             case "type":
                 Type(words[1], words[2], string.Join(" ", words.Skip(3)));
                 break;
             default:
-                Console.WriteLine("? click, type, key, focus, show, wait, quit");
+                Console.WriteLine("? click, row, type, key, focus, show, wait, quit");
                 break;
         }
         return true;
@@ -97,7 +102,21 @@ public static class Program
     static void Click(string objectName, string method, string[] args)
     {
         GameObject go = Find(objectName);
-        if (go == null) return;
+        if (go == null || !Invoke(go, method, args)) Console.WriteLine("no method " + method + " on " + objectName);
+    }
+
+    /// <summary>The smallest active object with the method whose texts show the given text.</summary>
+    static void Row(string text, string method, string[] args)
+    {
+        GameObject row = EngineLoop.Objects
+            .Where(o => o.activeInHierarchy && o.GetComponentsInChildren<MonoBehaviour>().Any(s => s.gameObject == o && s.GetType().GetMethods().Any(m => m.Name == method)))
+            .Where(o => o.GetComponentsInChildren<Text>().Any(t => t.text.Contains(text)))
+            .OrderBy(o => o.GetComponentsInChildren<Text>().Length).FirstOrDefault();
+        if (row == null || !Invoke(row, method, args)) Console.WriteLine("no row showing " + text + " with " + method);
+    }
+
+    static bool Invoke(GameObject go, string method, string[] args)
+    {
         foreach (MonoBehaviour script in go.GetComponentsInChildren<MonoBehaviour>().Where(s => s.gameObject == go))
         {
             foreach (MethodInfo m in script.GetType().GetMethods().Where(x => x.Name == method).OrderByDescending(x => x.GetParameters().Length))
@@ -112,10 +131,10 @@ public static class Program
                 {
                     EngineLoop.LogException(e.InnerException);
                 }
-                return;
+                return true;
             }
         }
-        Console.WriteLine("no method " + method + " on " + objectName);
+        return false;
     }
 
     /// <summary>

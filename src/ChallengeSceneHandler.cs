@@ -319,11 +319,11 @@ public class ChallengeSceneHandler : MonoBehaviour {
         ChatServerController.Instance.AcceptChallenge();
         // Both clients wait for 'combination complete' message
         waitingWindow.SetActive(true);
-        waitingText.gameObject.SetActive(false);
-        TimerDescription.gameObject.SetActive(false);
-        timerText.gameObject.SetActive(false);
-        TimedOutText.gameObject.SetActive(true);
-        waitingOKBtn.gameObject.SetActive(true);
+        waitingText.gameObject.SetActive(true);
+        TimerDescription.gameObject.SetActive(true);
+        timerText.gameObject.SetActive(true);
+        TimedOutText.gameObject.SetActive(false);
+        waitingOKBtn.gameObject.SetActive(false);
         // Reset and start timer
         timer = 0;
         timerText.text = "0";

@@ -26,6 +26,8 @@ public class ChatServerController : MonoBehaviour
     private readonly ConcurrentQueue<string> received = new ConcurrentQueue<string>();
     private float keepAliveTimer;
     private DateTime startTime = DateTime.Now;
+    // the queue id of the last challenge received, which AcceptChallenge answers
+    private string challengeQueueID = string.Empty;
 
     public static ChatServerController Instance
     {
@@ -277,6 +279,49 @@ public class ChatServerController : MonoBehaviour
             case "error":
                 DisplayError(Text(message, "msg"));
                 break;
+            case "room_new":
+            case "room_player":
+            case "room_joined":
+            case "room_left":
+            case "room_started":
+            case "room_closed":
+                RoomMessage(Text(message, "type"), message);
+                break;
+            case "game_start":
+                StartGame(int.Parse(Text(message, "port")));
+                break;
+            case "watch":
+                LobbyHandler2.Instance.HideWaitingWindow();
+                GameServerController.Instance.ConnectToServer(int.Parse(Text(message, "port")), 1, -1);
+                break;
+            case "invite":
+                Invite invite = new Invite();
+                invite.Sender = name;
+                invite.RoomID = Text(message, "room");
+                Globals.Instance.AddToInviteList(invite);
+                break;
+            case "invite_removed":
+                Invite removed = new Invite();
+                removed.RoomID = Text(message, "room");
+                Globals.Instance.RemoveFromInviteList(removed);
+                break;
+            case "challenge":
+                challengeQueueID = Text(message, "queueid");
+                if (SceneManager.GetActiveScene().name == "Challenge Scene")
+                {
+                    ChallengeSceneHandler.Instance.DisplayChallengePrompt(name);
+                }
+                else if (SceneManager.GetActiveScene().name == "Lobby2")
+                {
+                    LobbyHandler.Instance.DisplayChallengePrompt(name);
+                }
+                break;
+            case "challenge_timeout":
+                if (SceneManager.GetActiveScene().name == "Challenge Scene")
+                {
+                    ChallengeSceneHandler.Instance.DisplayInviteTimeoutMessage();
+                }
+                break;
             default:
                 Debug.Log("Unknown chat server message: " + Text(message, "type"));
                 break;
@@ -318,11 +363,134 @@ public class ChatServerController : MonoBehaviour
             string[] nameAndRank = player.Split(';');
             globals.AddPlayerToOnlineList(nameAndRank[0], nameAndRank[1]);
         }
+        Globals.gamesList.Clear();
+        Globals.inviteList.Clear();
+        foreach (string item in Items(message, "rooms"))
+        {
+            string[] fields = item.Split(';');
+            GameRoom room = new GameRoom();
+            room.RoomID = Uri.UnescapeDataString(fields[0]);
+            room.Name1 = Uri.UnescapeDataString(fields[1]);
+            room.Name2 = Uri.UnescapeDataString(fields[2]);
+            room.Name3 = Uri.UnescapeDataString(fields[3]);
+            room.Name4 = Uri.UnescapeDataString(fields[4]);
+            room.Started = fields[5] == "true";
+            Globals.gamesList.Add(room);
+        }
 
         globals.ChangeScene("Lobby2", false);
         Send(new GetBanner().CreatePacket("news"));
         Send(new GetBanner().CreatePacket("scrolling"));
         Send(new GetBanner().CreatePacket("endgame"));
+    }
+
+    /// <summary>
+    /// The games list is kept in Globals in every scene; the lobby shows it while it is open. A
+    /// room's id travels bare ("7"), its name as Globals.ParseRoomID reads it ("game_7").
+    /// </summary>
+    void RoomMessage(string type, Dictionary<string, object> message)
+    {
+        Globals globals = Globals.Instance;
+        bool inLobby = SceneManager.GetActiveScene().name == "Lobby2";
+        string id = Text(message, "id");
+        string name = Text(message, "username");
+        GameRoom room = Globals.gamesList.Find(r => globals.ParseRoomID(r.RoomID) == id);
+        switch (type)
+        {
+            case "room_new":
+                room = new GameRoom();
+                room.RoomID = Text(message, "room");
+                room.Name1 = Text(message, "host");
+                room.Name2 = room.Name3 = room.Name4 = string.Empty;
+                Globals.gamesList.Add(room);
+                if (inLobby)
+                {
+                    LobbyHandler2.Instance.UpdateGamesList();
+                }
+                break;
+            case "room_player":
+                switch (Text(message, "slot"))
+                {
+                    case "1": room.Name1 = name; break;
+                    case "2": room.Name2 = name; break;
+                    case "3": room.Name3 = name; break;
+                    case "4": room.Name4 = name; break;
+                }
+                if (inLobby)
+                {
+                    LobbyHandler2.Instance.AddPlayerToRoom(id, name, int.Parse(Text(message, "slot")));
+                    if (LobbyHandler2.Instance.MyRoomID == id && LobbyHandler2.Instance.roomHost == globals.myName)
+                    {
+                        LobbyHandler2.Instance.SetNewMPBotLimit(int.Parse(Text(message, "maxbots")));
+                    }
+                }
+                break;
+            case "room_joined":
+                globals.curRoom = room.RoomID;
+                if (globals.singlePlayer)
+                {
+                    Send(new StartSinglePlayer().CreatePacket());
+                }
+                else if (inLobby)
+                {
+                    LobbyHandler2.Instance.JoinGameRoom(id);
+                }
+                break;
+            case "room_left":
+                if (name == globals.myName)
+                {
+                    globals.curRoom = string.Empty;
+                }
+                globals.RemoveNameFromGameRoom(id, name);
+                if (inLobby)
+                {
+                    // a room whose host left is left too (RemovePlayerFromRoom tells the server)
+                    if (name == globals.myName ? LobbyHandler2.Instance.MyRoomID == id : LobbyHandler2.Instance.RemovePlayerFromRoom(id, name))
+                    {
+                        LobbyHandler2.Instance.LeaveGameRoom();
+                    }
+                    if (LobbyHandler2.Instance.MyRoomID == id && LobbyHandler2.Instance.roomHost == globals.myName)
+                    {
+                        LobbyHandler2.Instance.SetNewMPBotLimit(int.Parse(Text(message, "maxbots")));
+                    }
+                }
+                break;
+            case "room_started":
+                room.Started = true;
+                if (inLobby)
+                {
+                    LobbyHandler2.Instance.ShowWatchBtn(id);
+                }
+                break;
+            case "room_closed":
+                Globals.gamesList.Remove(room);
+                if (inLobby)
+                {
+                    LobbyHandler2.Instance.DeleteRoom(id);
+                }
+                break;
+        }
+    }
+
+    /// <summary>
+    /// The chat server opened a game for us: the host of a room brings its bots, a single player
+    /// those of the single-player room.
+    /// </summary>
+    void StartGame(int port)
+    {
+        int bots = 0;
+        if (SceneManager.GetActiveScene().name == "Lobby2")
+        {
+            if (Globals.Instance.singlePlayer)
+            {
+                bots = LobbyHandler2.Instance.NumSPBots;
+            }
+            else if (LobbyHandler2.Instance.roomHost == Globals.Instance.myName)
+            {
+                bots = LobbyHandler2.Instance.NumMPBots;
+            }
+        }
+        GameServerController.Instance.ConnectToServer(port, 1, bots);
     }
 
     void SetBanner(string field, string text)
@@ -408,14 +576,20 @@ public class ChatServerController : MonoBehaviour
         Send(new Chat().CreatePacket(msg, Globals.Instance.curRoom));
     }
 
-    public void SendExitRoom(string room) { }
+    public void SendExitRoom(string room)
+    {
+        Send(new ExitMatch().CreatePacket(room));
+    }
 
     public void ChangeInfo(string field, string value)
     {
         Send(new ChangeInfo().CreatePacket(field, value));
     }
 
-    public void SendRematch() { }
+    public void SendRematch()
+    {
+        Send(new Rematch().CreatePacket());
+    }
 
     public void AddFriend(string name)
     {
@@ -437,33 +611,72 @@ public class ChatServerController : MonoBehaviour
         Send(new DeleteIgnore().CreatePacket(name));
     }
 
-    public void ChallengePlayers(string[] names) { }
+    public void ChallengePlayers(string[] names)
+    {
+        Send(new ChallengePlayers().CreatePacket(names));
+    }
 
-    public void AcceptChallenge() { }
+    public void AcceptChallenge()
+    {
+        Send(new AcceptChallenge().CreatePacket(challengeQueueID));
+    }
 
     public void SendBackInLobby()
     {
         Send(new BackInLobby().CreatePacket());
     }
 
-    public void SendCreateRoom(string owner) { }
+    public void SendCreateRoom(string owner)
+    {
+        Send(new CreateRoom().CreatePacket(owner));
+    }
 
-    public void SendInitGame() { }
+    public void SendInitGame()
+    {
+        Send(new InitGame().CreatePacket());
+    }
 
-    public void SendInviteUser(string name) { }
+    public void SendInviteUser(string name)
+    {
+        Send(new InviteUser().CreatePacket(name));
+    }
 
-    public void SendInviteAccept(string roomID, bool accept) { }
+    public void SendInviteAccept(string roomID, bool accept)
+    {
+        Send(new InviteAccept().CreatePacket(roomID, accept));
+    }
 
-    public void SendJoinGame(string roomID) { }
+    public void SendJoinGame(string roomID)
+    {
+        Send(new JoinRoom().CreatePacket(roomID));
+    }
 
-    public void WatchGame(string roomID) { }
+    /// <summary>
+    /// Asks for the port of a started game to watch; the lobby waits for the answer.
+    /// </summary>
+    public void WatchGame(string roomID)
+    {
+        Dictionary<string, object> packet = new Dictionary<string, object>();
+        Dictionary<string, object> contents = new Dictionary<string, object>();
+        contents.Add("room", roomID);
+        packet.Add("message", contents);
+        packet.Add("type", "watch");
+        Send(JsonHandler.Instance.CreateJsonData(packet));
+        LobbyHandler2.Instance.ShowWaitingWindow();
+    }
 
     public void ReportPlayer(string name)
     {
         Send(new ReportPlayer().CreatePacket(name));
     }
 
-    public void EnterRandomQueue() { }
+    public void EnterRandomQueue()
+    {
+        Send(new EnterRandomQueue().CreatePacket());
+    }
 
-    public void ExitRandomQueue() { }
+    public void ExitRandomQueue()
+    {
+        Send(new ExitRandomQueue().CreatePacket());
+    }
 }

@@ -1063,6 +1063,7 @@ public class LobbyHandler2 : MonoBehaviour {
     // start of waiting window methods
     public void ShowWaitingWindow() {
         waitingWindow.SetActive(true);
+        timer = 0;
         timerActive = true;
         createGameBtn.gameObject.SetActive(false);
         createSinglePlayerBtn.gameObject.SetActive(false);

@@ -15,10 +15,11 @@ using Xunit;
 /// </summary>
 public class Online : IDisposable
 {
-    public readonly Servers Servers = Servers.Start(new Settings { ChatPort = 0, WebPort = 0 });
+    public readonly Servers Servers;
 
-    public Online()
+    public Online(int inviteSeconds = 30)
     {
+        Servers = Servers.Start(new Settings { ChatPort = 0, WebPort = 0, InviteSeconds = inviteSeconds });
         Start.TitleScene();
         Globals.Instance.serverHost = "localhost";
         Globals.Instance.chatPort = Servers.Chat.Port;
@@ -71,7 +72,7 @@ public class OtherPlayer : IDisposable
                 string line;
                 while ((line = reader.ReadLine()) != null) received.Add(ChatServerController.ReadMessage(line));
             }
-            catch (IOException)
+            catch (Exception)
             {
             }
         }) { IsBackground = true }.Start();

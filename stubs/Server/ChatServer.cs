@@ -12,7 +12,7 @@ using System.Threading;
 
 namespace StandIn
 {
-    public class ChatServer
+    public partial class ChatServer
     {
         private readonly Servers servers;
         private readonly Settings settings;
@@ -30,6 +30,7 @@ namespace StandIn
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             new Thread(Accept) { IsBackground = true }.Start();
+            new Thread(Tick) { IsBackground = true }.Start();
         }
 
         public int Port { get; private set; }
@@ -37,6 +38,7 @@ namespace StandIn
         public void Stop()
         {
             listener.Stop();
+            stopped = true;
             lock (clients)
             {
                 foreach (ChatClient c in clients) c.Close();
@@ -87,6 +89,7 @@ namespace StandIn
             lock (clients) clients.Remove(client);
             lock (this)
             {
+                LeaveAll(client);
                 if (client.Account != null) Broadcast(Wire.Line("offline", "username", client.Account.Name), client);
             }
             client.Close();
@@ -164,11 +167,8 @@ namespace StandIn
                     Console.WriteLine("chat: " + me.Name + " reported " + name);
                     client.Send(Wire.Line("message", "msg", "Thank you. Your report about " + name + " has been sent."));
                     break;
-                case "join_lobby":
-                    client.Room = string.Empty;
-                    break;
                 default:
-                    Console.WriteLine("chat: " + me.Name + " sent " + type);
+                    if (!HandleRooms(client, packet, type)) Console.WriteLine("chat: " + me.Name + " sent " + type);
                     break;
             }
         }
@@ -189,7 +189,8 @@ namespace StandIn
             client.Send(Wire.Line("login", "result", "ok", "username", account.Name, "sticker", account.Sticker, "spin", account.AllowedToSpin,
                 "reflink", servers.Web.BaseUrl + "register?ref=",
                 "friends", account.Friends, "ignores", account.Ignores,
-                "online", Online().Select(c => c.Account.Name + ";" + Rank(c.Account))));
+                "online", Online().Select(c => c.Account.Name + ";" + Rank(c.Account)),
+                "rooms", rooms.Values.Select(r => string.Join(";", new[] { r.Name, r.Slots[0], r.Slots[1], r.Slots[2], r.Slots[3], r.Started ? "true" : "false" }.Select(Wire.Escape)))));
             Broadcast(Wire.Line("online", "username", account.Name, "rank", Rank(account)), client);
         }
 

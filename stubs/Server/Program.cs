@@ -29,6 +29,9 @@ namespace StandIn
         public string News = "Welcome to the lobby! Invite your friends and play a game.";
         public string Scrolling = "New players join every day. Check the leaderboards!";
         public string EndGame = "Thanks for playing!";
+        /// <summary>How long a room invite or a challenge waits for its answer, and a rematch for the other players.</summary>
+        public int InviteSeconds = 30;
+        public int RematchSeconds = 10;
     }
 
     /// <summary>All the stand-in servers of one process.</summary>
