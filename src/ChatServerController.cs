@@ -316,6 +316,31 @@ public class ChatServerController : MonoBehaviour
                     LobbyHandler.Instance.DisplayChallengePrompt(name);
                 }
                 break;
+            case "prize_list":
+                List<string> names = Items(message, "names");
+                List<string> types = Items(message, "types");
+                for (int i = 0; i < names.Count && i < Globals.prizeNames.Length; i++)
+                {
+                    Globals.prizeNames[i] = names[i];
+                    Globals.prizeTypes[i] = (WheelHandler.prizeType)Enum.Parse(typeof(WheelHandler.prizeType), types[i]);
+                }
+                if (SceneManager.GetActiveScene().name == "PrizeWheel Scene")
+                {
+                    WheelHandler.Instance.ShowPrizes();
+                }
+                break;
+            case "prize_won":
+                Globals.Instance.prizeWon = int.Parse(Text(message, "index"));
+                if (Globals.prizeTypes[Globals.Instance.prizeWon] == WheelHandler.prizeType.STICKER)
+                {
+                    Globals.Instance.stickerValue = int.Parse(Text(message, "sticker"));
+                }
+                Globals.Instance.AllowedToSpin = false;
+                if (SceneManager.GetActiveScene().name == "PrizeWheel Scene")
+                {
+                    WheelHandler.Instance.Spin();
+                }
+                break;
             case "challenge_timeout":
                 if (SceneManager.GetActiveScene().name == "Challenge Scene")
                 {
@@ -668,6 +693,16 @@ public class ChatServerController : MonoBehaviour
     public void ReportPlayer(string name)
     {
         Send(new ReportPlayer().CreatePacket(name));
+    }
+
+    public void RequestPrizeList()
+    {
+        Send(new PrizeWheelList().CreatePacket());
+    }
+
+    public void SpinPrizeWheel()
+    {
+        Send(new PrizeWheelRun().CreatePacket());
     }
 
     public void EnterRandomQueue()

@@ -43,7 +43,8 @@ namespace StandIn
             {
                 if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(password)) return "A name and a password are needed";
                 if (byName.ContainsKey(name)) return "The name " + name + " is already taken";
-                byName[name] = new Account { Name = name, Password = password, Email = email, Birthday = birthday };
+                // a new account has one spin of the prize wheel
+                byName[name] = new Account { Name = name, Password = password, Email = email, Birthday = birthday, AllowedToSpin = true };
                 return null;
             }
         }

@@ -18,6 +18,7 @@ namespace StandIn
         private readonly Settings settings;
         private readonly TcpListener listener;
         private readonly List<ChatClient> clients = new List<ChatClient>();
+        private readonly Random random = new Random();
 
         /// <summary>What players reported, "reporter: reported".</summary>
         public readonly List<string> Reports = new List<string>();
@@ -161,6 +162,21 @@ namespace StandIn
                     break;
                 case "change_info":
                     ChangeInfo(client, Wire.Text(packet, "field"), Wire.Text(packet, "value"));
+                    break;
+                case "prize_wheel_list":
+                    client.Send(Wire.Line("prize_list", "names", settings.StickerPrizes.Select(v => v + " Sticker"),
+                        "types", settings.StickerPrizes.Select(v => "STICKER")));
+                    break;
+                case "prize_wheel_run":
+                    if (!me.AllowedToSpin)
+                    {
+                        client.Send(Wire.Line("error", "msg", "You have no spin of the prize wheel left"));
+                        break;
+                    }
+                    int prize = random.Next(settings.StickerPrizes.Length);
+                    me.AllowedToSpin = false;
+                    me.Sticker = settings.StickerPrizes[prize];
+                    client.Send(Wire.Line("prize_won", "index", prize, "sticker", me.Sticker));
                     break;
                 case "report_chat":
                     Reports.Add(me.Name + ": " + name);

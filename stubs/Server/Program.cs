@@ -32,6 +32,8 @@ namespace StandIn
         /// <summary>How long a room invite or a challenge waits for its answer, and a rematch for the other players.</summary>
         public int InviteSeconds = 30;
         public int RematchSeconds = 10;
+        /// <summary>The prize wheel's eight segments, each a sticker of this value.</summary>
+        public int[] StickerPrizes = { 5, 10, 15, 20, 25, 50, 75, 100 };
     }
 
     /// <summary>All the stand-in servers of one process.</summary>
