@@ -75,7 +75,9 @@ public class RoomTests
             using (OtherPlayer ed = new OtherPlayer(online, "Ed"))
             {
                 cy.Send(new JoinRoom().CreatePacket("game_1"));
+                cy.Expect("room_joined");
                 dee.Send(new JoinRoom().CreatePacket("game_1"));
+                dee.Expect("room_joined");
                 ed.Send(new JoinRoom().CreatePacket("game_1"));
                 Assert.Equal("That game room is full", ChatServerController.Text(ed.Expect("error"), "msg"));
                 Start.Until(() => Rows[0].Name4 == "Dee" && Slot(4) == "Dee", "Dee's slot");
