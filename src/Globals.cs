@@ -577,9 +577,15 @@ public class Globals : MonoBehaviour {
         {
             weeklyWaitTime -= Time.deltaTime;
         }
+        if (lastWeekWaitTime > 0.0f) {
+            lastWeekWaitTime -= Time.deltaTime;
+        }
         if (monthlyWaitTime > 0.0f)
         {
             monthlyWaitTime -= Time.deltaTime;
+        }
+        if (lastMonthWaitTime > 0.0f) {
+            lastMonthWaitTime -= Time.deltaTime;
         }
         if (yearlyWaitTime > 0.0f)
         {
