@@ -27,6 +27,8 @@ namespace StandIn
         public int Stage;
         public bool Won;
         public DateTime Finished = DateTime.Now;
+        /// <summary>A tutorial bonus of Points, not a game.</summary>
+        public bool Tutorial;
     }
 
     public class Accounts
