@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class WebServicesTests : IDisposable
+{
+    static LobbyHandler2 Lobby { get { return LobbyHandler2.Instance; } }
+    static RankingSceneHandler Ranking { get { return RankingSceneHandler.Instance; } }
+
+    /// <summary>
+    /// Each test starts as a new session: six minutes pass, so no cooldown holds, and no offline
+    /// players are held; it leaves none to the next test's lobby.
+    /// </summary>
+    public WebServicesTests()
+    {
+        EngineLoop.Frame(360f);
+        Globals.offlineList.Clear();
+    }
+
+    public void Dispose() { Globals.offlineList.Clear(); }
+
+    static GameResult Played(Online online, string name, int points, int money, int stage, bool won, int daysAgo = 0)
+    {
+        if (online.Servers.Accounts.Find(name) == null && name != "cpu") online.Account(name);
+        GameResult result = new GameResult { Name = name, Points = points, Money = money, Stage = stage, Won = won, Finished = DateTime.Now.AddDays(-daysAgo) };
+        online.Servers.Accounts.Results.Add(result);
+        return result;
+    }
+
+    /// <summary>The rows a board draws: "name points games won", or "name score".</summary>
+    static string[] Rows(string script)
+    {
+        object list = Start.Field<object>(Ranking, script);
+        if (list is CreateRankedList)
+            return Start.Field<List<RankedItem>>(list, "rankedList").Select(r => r.Name + " " + r.Points + " " + r.Games + " " + r.Won).ToArray();
+        return Start.Field<List<RankedItem2>>(list, "rankedList").Select(r => r.Name + " " + r.Score).ToArray();
+    }
+
+    static void UntilRows(string script, params string[] rows)
+    {
+        Start.Until(() => Rows(script).SequenceEqual(rows), script + ": " + string.Join(", ", rows));
+    }
+
+    static void OpenLeaderboards()
+    {
+        Lobby.ClickViewLeaderBoards();
+        Start.Until(() => Start.Scene == "Ranking Scene", "the leaderboards");
+    }
+
+    [Fact]
+    public void EachBoardShowsItsHeaderAndTheServicesRowsAndBackReturns()
+    {
+        using (Online online = new Online())
+        {
+            online.Account("Cy");
+            Played(online, "Al", 300, 900, 3, true);
+            Played(online, "Bob", 200, 400, 2, false);
+            Played(online, "Al", 100, 50, 1, false, 800);
+            Played(online, "cpu", 999, 999, 3, true);
+            online.LogIn("Bob");
+
+            OpenLeaderboards();
+            string[] today = { "Al 300 1 1", "Bob 200 1 0" };
+            UntilRows("dailyScript", today);
+            var boards = new[]
+            {
+                new { Button = "ClickShowCAPTenRanking", Window = "weekTenWindow", Script = "CAPTenScript", Score = "", Rows = today },
+                new { Button = "ClickShowWeekRanking", Window = "weekWindow", Script = "weekScript", Score = "", Rows = today },
+                new { Button = "ClickShowLastWeekRanking", Window = "lastWeekWindow", Script = "lastWeekScript", Score = "", Rows = new string[0] },
+                new { Button = "ClickShowMonthRanking", Window = "monthWindow", Script = "monthScript", Score = "", Rows = today },
+                new { Button = "ClickShowLastMonthRanking", Window = "lastMonthWindow", Script = "lastMonthScript", Score = "", Rows = new string[0] },
+                new { Button = "ClickShowYearRanking", Window = "yearWindow", Script = "yearScript", Score = "", Rows = today },
+                new { Button = "ClickShowAllTimeRanking", Window = "allTimeWindow", Script = "allTimeScript", Score = "", Rows = new[] { "Al 400 2 1", "Bob 200 1 0" } },
+                new { Button = "ClickShowDailyRanking", Window = "dailyWindow", Script = "dailyScript", Score = "", Rows = today },
+                new { Button = "ClickShowMoneyRanking", Window = "moneyWindow", Script = "moneyScript", Score = "Money", Rows = new[] { "Al 900", "Bob 400" } },
+                new { Button = "ClickShowRichestGameRanking", Window = "richestGameWindow", Script = "richestGameScript", Score = "Money", Rows = new[] { "Al 900" } },
+                new { Button = "ClickShowBiggestGainRanking", Window = "biggestGainWindow", Script = "biggestGainScript", Score = "Money Gained", Rows = new[] { "Al 900", "Bob 400" } },
+                new { Button = "ClickShowRichestPlayerRanking", Window = "richestPlayerWindow", Script = "richestPlayerScript", Score = "Total Money Collected", Rows = new[] { "Al 950", "Bob 400" } },
+                new { Button = "ClickShowStage1Ranking", Window = "s1compWindow", Script = "s1compScript", Score = "Turns", Rows = new[] { "Al 1", "Bob 1" } },
+                new { Button = "ClickShowStage2Ranking", Window = "s2compWindow", Script = "s2compScript", Score = "Turns", Rows = new[] { "Al 1" } },
+                new { Button = "ClickShowStage3Ranking", Window = "s3compWindow", Script = "s3compScript", Score = "Turns", Rows = new[] { "Al 1" } },
+                new { Button = "ClickShowWinsRanking", Window = "winsWindow", Script = "winsScript", Score = "Win Percent", Rows = new[] { "Al 50", "Bob 0" } },
+                new { Button = "ClickShowBestGameRanking", Window = "mostPointsWindow", Script = "bestGameScript", Score = "Points", Rows = new[] { "Al 300", "Bob 200" } },
+            };
+            string shown = "dailyWindow";
+            foreach (var board in boards)
+            {
+                bool nameAndScore = board.Score != "";
+                // The scene's buttons of the name-and-score boards also call DisplayNameAndScoreOnly,
+                // which only the best-game one does in code.
+                if (nameAndScore) Ranking.DisplayNameAndScoreOnly();
+                typeof(RankingSceneHandler).GetMethod(board.Button).Invoke(Ranking, null);
+                UntilRows(board.Script, board.Rows);
+                Assert.False(Start.Field<GameObject>(Ranking, shown).activeSelf);
+                Assert.True(Start.Field<GameObject>(Ranking, shown = board.Window).activeSelf);
+                Assert.Equal(!nameAndScore, Start.Field<GameObject>(Ranking, "pointsInfoTitles").activeSelf);
+                Assert.Equal(nameAndScore, Start.Field<GameObject>(Ranking, "otherInfoTitles").activeSelf);
+                if (nameAndScore) Assert.Equal(board.Score, Start.Field<Text>(Ranking, "scoreTitleText").text);
+            }
+
+            Ranking.ClickBack();
+            Start.Until(() => Start.Scene == "Lobby2", "the lobby");
+        }
+    }
+
+    [Fact]
+    public void WithinItsCooldownABoardShowsTheRowsHeldWithoutAskingAgain()
+    {
+        using (Online online = new Online())
+        {
+            Played(online, "Cy", 500, 0, 1, false, 7);
+            online.LogIn("Bob");
+            OpenLeaderboards();
+            Ranking.ClickShowLastWeekRanking();
+            UntilRows("lastWeekScript", "Cy 500 1 0");
+
+            Played(online, "Al", 600, 0, 1, true, 7);
+            Ranking.ClickShowLastWeekRanking();
+            for (int i = 0; i < 25; i++)
+            {
+                Start.Frames();
+                Thread.Sleep(10);
+            }
+            Assert.Equal(new[] { "Cy 500 1 0" }, Rows("lastWeekScript"));
+
+            EngineLoop.Frame(360f);
+            Ranking.ClickShowLastWeekRanking();
+            UntilRows("lastWeekScript", "Al 600 1 1", "Cy 500 1 0");
+        }
+    }
+
+    [Fact]
+    public void ABoardWithNobodyOnItShowsNoRows()
+    {
+        using (Online online = new Online())
+        {
+            GameResult game = Played(online, "Al", 300, 900, 3, true);
+            online.LogIn("Bob");
+            OpenLeaderboards();
+            UntilRows("dailyScript", "Al 300 1 1");
+
+            game.Finished = DateTime.Now.AddDays(-1);
+            EngineLoop.Frame(360f);
+            Ranking.ClickShowDailyRanking();
+            Start.Until(() => Globals.dailyRanking.Count == 0, "the empty board");
+            Assert.Empty(Rows("dailyScript"));
+        }
+    }
+}
