@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// The web service that e-mails an offline player an invite.
@@ -43,5 +44,21 @@ public class OfflinePlayerEmailServer : MonoBehaviour
         }
     }
 
-    public void SendOfflineEmail(string from, string to) { }
+    public void SendOfflineEmail(string from, string to)
+    {
+        Globals globals = Globals.Instance;
+        StartCoroutine(SendEmail(to, new WWW(globals.webUrl + "offlineemail?from=" + globals.ConvertStringToURL(from) + "&to=" + globals.ConvertStringToURL(to))));
+    }
+
+    /// <summary>
+    /// The service answers with one row: the invite was sent, or not.
+    /// </summary>
+    IEnumerator SendEmail(string to, WWW www)
+    {
+        yield return www;
+        if (!string.IsNullOrEmpty(www.error) || ChatServerController.Text(ChatServerController.ReadMessage(www.text), "result") != "ok")
+        {
+            Debug.Log("The e-mail invite to " + to + " was not sent.");
+        }
+    }
 }

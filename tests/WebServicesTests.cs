@@ -151,4 +151,47 @@ public class WebServicesTests : IDisposable
             Assert.Empty(Rows("dailyScript"));
         }
     }
+
+    [Fact]
+    public void OfflinePlayersShowGreyAndTheHostSeesAnEmailInviteOnThem()
+    {
+        using (Online online = new Online())
+        using (OtherPlayer al = new OtherPlayer(online, "Al"))
+        {
+            online.Account("Cy");
+            online.Account("Di");
+            online.LogIn("Bob");
+            Start.Until(() => Globals.offlineList.Count == 2, "the offline players");
+            List<ListedPlayerName> rows = Lobby.AllPlayersListScript.PlayerList;
+            Assert.Equal(new[] { "Al", "Bob", "Cy (offline)", "Di (offline)" }, rows.Select(r => r.Name.Split('<', '>')[2]));
+            Assert.Equal(2, rows.Count(r => r.Name.StartsWith("<color=#4a4a4aff>")));
+
+            // The prefab's e-mail buttons start hidden; the room that Bob made shows them, as the
+            // chat server's reply to his new room will (rooms are not in the stand-in yet).
+            foreach (ListedPlayerName row in rows) Start.Field<GameObject>(row, "emailInviteBtn").SetActive(false);
+            GameRoom room = new GameObject("GameRoom").AddComponent<GameRoom>();
+            room.RoomID = "1";
+            room.Name1 = "Bob";
+            Globals.gamesList.Add(room);
+            Lobby.JoinGameRoom("1");
+            Globals.gamesList.Remove(room);
+            Assert.Equal(new[] { false, false, true, true }, rows.Select(r => Start.Field<GameObject>(r, "emailInviteBtn").activeSelf));
+        }
+    }
+
+    [Fact]
+    public void TheEmailInviteToAnOfflinePlayerGoesOutWithBothNames()
+    {
+        using (Online online = new Online())
+        {
+            online.Account("Cy");
+            online.LogIn("Bob");
+            Start.Until(() => Globals.offlineList.Count == 1, "the offline player");
+
+            Lobby.AllPlayersListScript.PlayerList.Single(r => r.Name.Contains("Cy (offline)")).ClickEmailInviteBtn();
+            Start.Until(() => online.Servers.Web.Outbox.Count == 1, "the e-mail");
+            Mail mail = online.Servers.Web.Outbox[0];
+            Assert.Equal(new[] { "Bob", "Cy", "Cy@mail.example" }, new[] { mail.From, mail.To, mail.Address });
+        }
+    }
 }
