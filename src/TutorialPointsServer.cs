@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// The web service that adds the tutorial bonus to the player's score.
@@ -43,5 +44,27 @@ public class TutorialPointsServer : MonoBehaviour
         }
     }
 
-    public bool SendTutorialBonus(string name) { return false; }
+    /// <summary>
+    /// Answers at once: true when the bonus is sent, which is once a session. The service adds it
+    /// to the player's score.
+    /// </summary>
+    public bool SendTutorialBonus(string name)
+    {
+        if (!Globals.Instance.canSendTutBonus)
+        {
+            return false;
+        }
+        Globals.Instance.canSendTutBonus = false;
+        StartCoroutine(SendBonus(new WWW(Globals.Instance.webUrl + "tutorialbonus?name=" + Globals.Instance.ConvertStringToURL(name))));
+        return true;
+    }
+
+    IEnumerator SendBonus(WWW www)
+    {
+        yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log("Failed to reach the tutorial bonus service: " + www.error);
+        }
+    }
 }

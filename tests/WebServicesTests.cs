@@ -194,4 +194,20 @@ public class WebServicesTests : IDisposable
             Assert.Equal(new[] { "Bob", "Cy", "Cy@mail.example" }, new[] { mail.From, mail.To, mail.Address });
         }
     }
+
+    [Fact]
+    public void TheTutorialBonusIsSentOnceASessionAndAddsToTheScore()
+    {
+        using (Online online = new Online())
+        {
+            Globals.Instance.canSendTutBonus = true;
+            online.LogIn("Bob");
+
+            Assert.True(TutorialPointsServer.Instance.SendTutorialBonus("Bob"));
+            Assert.False(TutorialPointsServer.Instance.SendTutorialBonus("Bob"));
+            Start.Until(() => online.Servers.Accounts.Results.Count == 1, "the bonus");
+            OpenLeaderboards();
+            UntilRows("dailyScript", "Bob 5000 0 0");
+        }
+    }
 }
