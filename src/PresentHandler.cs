@@ -199,7 +199,7 @@ public class PresentHandler : MonoBehaviour
 						pointsText.color = new Color(pointsText.color.r, pointsText.color.g, pointsText.color.b, newAlpha);
 						titleText.color = new Color(titleText.color.r, titleText.color.g, titleText.color.b, newAlpha);
 						titleBG.color = new Color(titleBG.color.r, titleBG.color.g, titleBG.color.b, newAlpha);
-						titleBGWhite.color = new Color(titleBG.color.r, titleBG.color.g, titleBG.color.b, newAlpha);
+						titleBGWhite.color = new Color(titleBGWhite.color.r, titleBGWhite.color.g, titleBGWhite.color.b, newAlpha);
 
 						for (int i = 0; i < stars.Count; ++i)
 						{
