@@ -153,6 +153,10 @@ namespace StandIn
             catch (ObjectDisposedException)
             {
             }
+            catch (InvalidOperationException)
+            {
+                // the stream was closed while a read began
+            }
             Game left = client.Game;
             if (left != null) lock (left) left.Gone(client);
             client.Close();
@@ -186,6 +190,9 @@ namespace StandIn
             {
             }
             catch (ObjectDisposedException)
+            {
+            }
+            catch (InvalidOperationException)
             {
             }
         }
