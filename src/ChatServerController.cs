@@ -288,7 +288,7 @@ public class ChatServerController : MonoBehaviour
                 RoomMessage(Text(message, "type"), message);
                 break;
             case "game_start":
-                StartGame(int.Parse(Text(message, "port")));
+                StartGame(int.Parse(Text(message, "port")), int.Parse(Text(message, "players")));
                 break;
             case "watch":
                 LobbyHandler2.Instance.HideWaitingWindow();
@@ -498,10 +498,10 @@ public class ChatServerController : MonoBehaviour
     }
 
     /// <summary>
-    /// The chat server opened a game for us: the host of a room brings its bots, a single player
-    /// those of the single-player room.
+    /// The chat server opened a game for us and the other players: the host of a room brings its
+    /// bots, a single player those of the single-player room.
     /// </summary>
-    void StartGame(int port)
+    void StartGame(int port, int players)
     {
         int bots = 0;
         if (SceneManager.GetActiveScene().name == "Lobby2")
@@ -515,7 +515,7 @@ public class ChatServerController : MonoBehaviour
                 bots = LobbyHandler2.Instance.NumMPBots;
             }
         }
-        GameServerController.Instance.ConnectToServer(port, 1, bots);
+        GameServerController.Instance.ConnectToServer(port, players, bots);
     }
 
     void SetBanner(string field, string text)

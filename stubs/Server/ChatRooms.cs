@@ -197,11 +197,11 @@ namespace StandIn
             Broadcast(Wire.Line("room_started", "id", room.Id));
         }
 
-        /// <summary>A new game on a stand-in game server, and every player handed its port.</summary>
+        /// <summary>A new game on a stand-in game server, and every player handed its port and how many play.</summary>
         private int OpenGame(List<ChatClient> players)
         {
             int port = servers.Games.Open();
-            foreach (ChatClient c in players) c.Send(Wire.Line("game_start", "port", port));
+            foreach (ChatClient c in players) c.Send(Wire.Line("game_start", "port", port, "players", players.Count));
             return port;
         }
 

@@ -260,11 +260,9 @@ namespace StandIn
             {
                 lock (writer) writer.WriteLine(line);
             }
-            catch (IOException)
+            catch (Exception)
             {
-            }
-            catch (ObjectDisposedException)
-            {
+                // the connection is closing
             }
         }
 

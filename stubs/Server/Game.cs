@@ -51,8 +51,8 @@ namespace StandIn
         }
 
         /// <summary>
-        /// The first join fixes the game: as many players as its mode names and its bots; the game
-        /// starts when the players are in. A seated player whose connection dropped rejoins; anyone
+        /// The first join fixes the game's number of players, which its mode names; the game starts
+        /// when the players are in. A seated player whose connection dropped rejoins; anyone
         /// else watches.
         /// </summary>
         private void Join(GameClient client, string name, int mode, int botCount)
@@ -74,8 +74,9 @@ namespace StandIn
                 if (Seats.Count == 0)
                 {
                     humans = Math.Clamp(mode, 1, 4);
-                    bots = Math.Clamp(botCount, 0, 4 - humans);
                 }
+                // the bots of the player who brings the most, such as a room's host
+                bots = Math.Max(bots, Math.Clamp(botCount, 0, 4 - humans));
                 seat = new Seat { Name = name, Client = client };
                 Seats.Add(seat);
                 client.Seat = seat;
