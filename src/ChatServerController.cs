@@ -470,7 +470,7 @@ public class ChatServerController : MonoBehaviour
                 if (inLobby)
                 {
                     // a room whose host left is left too (RemovePlayerFromRoom tells the server)
-                    if (name == globals.myName ? LobbyHandler2.Instance.MyRoomID == id : LobbyHandler2.Instance.RemovePlayerFromRoom(id, name))
+                    if (name == globals.myName && LobbyHandler2.Instance.MyRoomID == id || LobbyHandler2.Instance.RemovePlayerFromRoom(id, name))
                     {
                         LobbyHandler2.Instance.LeaveGameRoom();
                     }

@@ -172,7 +172,7 @@ namespace StandIn
             if (room == null || client.Room != room.Name) return;
             client.Room = string.Empty;
             int slot = Array.IndexOf(room.Slots, client.Account.Name);
-            if (slot >= 0 && !room.Started) room.Slots[slot] = string.Empty;
+            if (slot >= 0) room.Slots[slot] = string.Empty;
             Broadcast(Wire.Line("room_left", "id", room.Id, "username", client.Account.Name, "maxbots", 4 - room.Players));
             if (!Online().Any(c => c.Room == room.Name))
             {
