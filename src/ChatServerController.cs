@@ -126,7 +126,7 @@ public class ChatServerController : MonoBehaviour
     {
         if (!Connected)
         {
-            Debug.Log("Not connected to the chat server, so this was not sent: " + packet);
+            Debug.Log("Not connected to the chat server, so a packet was not sent");
             return;
         }
         try
@@ -251,6 +251,8 @@ public class ChatServerController : MonoBehaviour
                 ChatLine(name, Text(message, "msg"));
                 break;
             case "online":
+                // a player who comes online is no longer one of the offline players shown
+                Globals.offlineList.RemoveAll(p => Globals.Instance.ParsePlayerName(p.Name) == name);
                 Globals.Instance.AddPlayerToOnlineList(name, Text(message, "rank"), true);
                 break;
             case "offline":
