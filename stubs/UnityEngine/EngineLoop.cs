@@ -174,7 +174,7 @@ namespace UnityEngine
             placeholderDepth++;
             try
             {
-                if (placeholderDepth <= MAXPLACEHOLDERDEPTH + 1) FillFields(c);
+                FillFields(c);
             }
             finally
             {
