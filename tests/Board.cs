@@ -1,10 +1,6 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.IO;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -101,47 +97,16 @@ public static class Board
     }
 }
 
-/// <summary>Another player's connection to a game server, speaking the wire format.</summary>
-public class OtherGamePlayer : IDisposable
+/// <summary>Another player's connection to a game server, joined with that many players.</summary>
+public class OtherGamePlayer : OtherConnection
 {
-    private readonly TcpClient tcp;
-    private readonly StreamWriter writer;
-    private readonly BlockingCollection<Dictionary<string, object>> received = new BlockingCollection<Dictionary<string, object>>();
-
-    public OtherGamePlayer(int port, string name, int mode)
+    public OtherGamePlayer(int port, string name, int mode) : base(port)
     {
-        tcp = new TcpClient("localhost", port);
-        writer = new StreamWriter(tcp.GetStream()) { AutoFlush = true };
-        StreamReader reader = new StreamReader(tcp.GetStream());
-        new Thread(() =>
-        {
-            try
-            {
-                string line;
-                while ((line = reader.ReadLine()) != null) received.Add(ChatServerController.ReadMessage(line));
-            }
-            catch (Exception)
-            {
-            }
-        }) { IsBackground = true }.Start();
         Send("join", "\"name\":\"" + name + "\",\"mode\":" + mode + ",\"bots\":0");
     }
 
-    public void Send(string type, string fields = "")
+    public void Send(string type, string fields)
     {
-        writer.WriteLine("{\"message\":{" + fields + "},\"type\":\"" + type + "\"}");
+        Send("{\"message\":{" + fields + "},\"type\":\"" + type + "\"}");
     }
-
-    /// <summary>The next message of that type, passing over others.</summary>
-    public Dictionary<string, object> Expect(string type)
-    {
-        Dictionary<string, object> message;
-        while (received.TryTake(out message, 5000))
-        {
-            if (ChatServerController.Text(message, "type") == type) return message;
-        }
-        throw new TimeoutException("no " + type + " message");
-    }
-
-    public void Dispose() { tcp.Close(); }
 }

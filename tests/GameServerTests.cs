@@ -236,7 +236,7 @@ public class GameServerTests : IDisposable
     {
         Join(2, 0);
         game.Broadcast("summary", "seat", 1, "stage", 2, "money", 700, "station", 100, "points", 120, "station_points", 0);
-        al.Send("leave");
+        al.Send("leave", "");
         Start.Until(() => Start.Scene == "Gameover Scene", "the game over");
         Assert.True(G.lastGameFinished);
         Assert.Equal(new object[] { "Bob", "cyan", 120, 700, 100, "Al", "unknown", "unknown" }, new object[] { G.gameover.winnerName, G.gameover.winnerColor,

@@ -118,7 +118,7 @@ public class GameStartTests : IDisposable
         Lobby.ClickStart();
         OtherGamePlayer alInGame = Other(new OtherGamePlayer(Port(al.Expect("game_start")), "Al", 2));
         UntilInGame("the game");
-        alInGame.Send("leave");
+        alInGame.Send("leave", "");
         Start.Until(() => Start.Scene == "Gameover Scene", "the game over");
         int firstPort = G.lastGamePort;
 

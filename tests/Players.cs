@@ -52,17 +52,16 @@ public class Online : IDisposable
     }
 }
 
-/// <summary>Another player's client, speaking the wire format with the game's packet classes.</summary>
-public class OtherPlayer : IDisposable
+/// <summary>Another player's connection to a stand-in server, speaking the wire format.</summary>
+public class OtherConnection : IDisposable
 {
     private readonly TcpClient tcp;
     private readonly StreamWriter writer;
     private readonly BlockingCollection<Dictionary<string, object>> received = new BlockingCollection<Dictionary<string, object>>();
 
-    public OtherPlayer(Online online, string name)
+    public OtherConnection(int port)
     {
-        online.Account(name);
-        tcp = new TcpClient("localhost", online.Servers.Chat.Port);
+        tcp = new TcpClient("localhost", port);
         writer = new StreamWriter(tcp.GetStream()) { AutoFlush = true };
         StreamReader reader = new StreamReader(tcp.GetStream());
         new Thread(() =>
@@ -76,8 +75,6 @@ public class OtherPlayer : IDisposable
             {
             }
         }) { IsBackground = true }.Start();
-        Send(new Login().CreatePacket("english", 0, "cpu", "secret", "now", "0", "2.0.0", name, "1x1", "os"));
-        Expect("login");
     }
 
     public void Send(string packet) { writer.WriteLine(packet); }
@@ -94,4 +91,20 @@ public class OtherPlayer : IDisposable
     }
 
     public void Dispose() { tcp.Close(); }
+}
+
+/// <summary>Another player's chat client, logged in with the game's packet classes.</summary>
+public class OtherPlayer : OtherConnection
+{
+    public OtherPlayer(Online online, string name) : base(PortOf(online, name))
+    {
+        Send(new Login().CreatePacket("english", 0, "cpu", "secret", "now", "0", "2.0.0", name, "1x1", "os"));
+        Expect("login");
+    }
+
+    static int PortOf(Online online, string name)
+    {
+        online.Account(name);
+        return online.Servers.Chat.Port;
+    }
 }
