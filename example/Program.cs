@@ -139,12 +139,14 @@ public static class Program
 
     /// <summary>
     /// The typed words as the method's arguments: the last one takes the rest of the line, so a
-    /// text can have spaces, and a missing optional one takes its default. Null when they do not fit.
+    /// text can have spaces, a single text takes the empty text when no word is typed, and a
+    /// missing optional one takes its default. Null when they do not fit.
     /// </summary>
     static object[] Bind(ParameterInfo[] ps, string[] args)
     {
         int required = ps.Count(p => !p.IsOptional);
         if (ps.Length == 0) return args.Length == 0 ? new object[0] : null;
+        if (args.Length == 0 && ps.Length == 1 && ps[0].ParameterType == typeof(string)) return new object[] { string.Empty };
         for (int used = Math.Min(ps.Length, args.Length); used >= Math.Max(required, 1); used--)
         {
             object[] values = ps.Select(p => p.IsOptional ? p.DefaultValue : null).ToArray();

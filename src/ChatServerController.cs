@@ -255,6 +255,9 @@ public class ChatServerController : MonoBehaviour
                 Globals.offlineList.RemoveAll(p => Globals.Instance.ParsePlayerName(p.Name) == name);
                 Globals.Instance.AddPlayerToOnlineList(name, Text(message, "rank"), true);
                 break;
+            case "ingame":
+                Globals.Instance.AddPlayerToInGameList(name, Text(message, "rank"), Text(message, "spectator") == "true");
+                break;
             case "offline":
                 Globals.Instance.RemovePlayerFromOnlineList(name);
                 Globals.Instance.RemovePlayerFromInGameList(name);
@@ -560,6 +563,9 @@ public class ChatServerController : MonoBehaviour
                 break;
             case "Game Scene":
                 GameHandler.Instance.UpdateChatLog(line);
+                break;
+            case "Tutorial Scene":
+                TutorialHandler.Instance.UpdateChatLog(line);
                 break;
         }
     }

@@ -73,11 +73,10 @@ public class FriendRequestHandler : MonoBehaviour {
 
 	public void ClickAcceptFriend() {
 		receivedWindow.SetActive (false);
-		Debug.LogError ("Click Accept Friend does nothing yet");
+		ChatServerController.Instance.AddFriend(senderTxt.text);
 	}
 
 	public void ClickDeclineFriend() {
 		receivedWindow.SetActive (false);
-		Debug.LogError ("Click Decline Friend does nothing yet");
 	}
 } // end FriendRequestHandler

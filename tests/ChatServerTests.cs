@@ -167,6 +167,57 @@ public class ChatServerTests
     }
 
     [Fact]
+    public void AcceptingAFriendRequestMakesTheSenderAFriend()
+    {
+        using (Online online = new Online())
+        using (OtherPlayer al = new OtherPlayer(online, "Al"))
+        {
+            online.LogIn("Bob");
+            al.Send(new AddFriend().CreatePacket("Bob"));
+            Text sender = Start.Field<Text>(FriendRequestHandler.Instance, "senderTxt");
+            Start.Until(() => sender.text == "Al", "the request window");
+            FriendRequestHandler.Instance.ClickAcceptFriend();
+            Assert.False(Start.Field<GameObject>(FriendRequestHandler.Instance, "receivedWindow").activeSelf);
+            Start.Until(() => Globals.Instance.FriendListContains("Al"), "Al a friend");
+            Assert.Contains(">Al<", Lobby.FriendsListScript.PlayerList.Single().Name);
+        }
+    }
+
+    [Fact]
+    public void APlayerInAGameShowsInTheInGameListUntilBackInTheLobby()
+    {
+        using (Online online = new Online())
+        using (OtherPlayer al = new OtherPlayer(online, "Al"))
+        {
+            online.LogIn("Bob");
+            al.Send(new CreateRoom().CreatePacket("Al"));
+            al.Send(new StartSinglePlayer().CreatePacket());
+            Start.Until(() => Globals.Instance.InGameListContains("Al"), "Al in a game");
+            Assert.False(Globals.Instance.OnlineListContains("Al"));
+            Assert.Contains(Lobby.AllPlayersListScript.PlayerList, r => r.Name.Contains("Al(ingame)"));
+
+            al.Send(new BackInLobby().CreatePacket());
+            Start.Until(() => Globals.Instance.OnlineListContains("Al"), "Al back");
+            Assert.False(Globals.Instance.InGameListContains("Al"));
+            Assert.Contains(Lobby.AllPlayersListScript.PlayerList, r => r.Name.Contains(">Al<"));
+        }
+    }
+
+    [Fact]
+    public void ChatReachesTheTutorial()
+    {
+        using (Online online = new Online())
+        using (OtherPlayer al = new OtherPlayer(online, "Al"))
+        {
+            online.LogIn("Bob");
+            Start.Load("Tutorial Scene");
+            al.Send(new Chat().CreatePacket("welcome", string.Empty));
+            Text chat = Start.Field<Text>(TutorialHandler.Instance, "chatText");
+            Start.Until(() => chat.text.EndsWith("Al</color>: welcome"), "Al's line");
+        }
+    }
+
+    [Fact]
     public void IgnoredPlayersChatIsNotRelayed()
     {
         using (Online online = new Online())

@@ -77,6 +77,8 @@ namespace StandIn
                     break;
                 case "join_lobby":
                     Leave(client, MyRoom(client));
+                    if (client.InGame) Broadcast(Wire.Line("online", "username", me, "rank", Rank(client.Account)), client);
+                    client.InGame = false;
                     break;
                 case "initgame":
                     room = MyRoom(client);
@@ -87,7 +89,9 @@ namespace StandIn
                     if (room != null && !room.Started) StartGame(room, new[] { me });
                     break;
                 case "watch":
-                    if (room != null && room.Started) client.Send(Wire.Line("watch", "port", room.Port));
+                    if (room == null || !room.Started) break;
+                    client.Send(Wire.Line("watch", "port", room.Port));
+                    InGame(client, true);
                     break;
                 case "invite_user":
                     Invite(client, Wire.Text(packet, "user"));
@@ -201,8 +205,19 @@ namespace StandIn
         private int OpenGame(List<ChatClient> players)
         {
             int port = servers.Games.Open();
-            foreach (ChatClient c in players) c.Send(Wire.Line("game_start", "port", port, "players", players.Count));
+            foreach (ChatClient c in players)
+            {
+                c.Send(Wire.Line("game_start", "port", port, "players", players.Count));
+                InGame(c, false);
+            }
             return port;
+        }
+
+        /// <summary>Everyone else hears that a player went to a game, to play or to watch, until the player is back in the lobby.</summary>
+        private void InGame(ChatClient client, bool spectator)
+        {
+            client.InGame = true;
+            Broadcast(Wire.Line("ingame", "username", client.Account.Name, "rank", Rank(client.Account), "spectator", spectator), client);
         }
 
         private void Invite(ChatClient client, string name)

@@ -151,7 +151,8 @@ namespace StandIn
                     if (!list.Contains(other.Name)) list.Add(other.Name);
                     client.Send(Wire.Line(type, "username", other.Name));
                     ChatClient target = FindOnline(other.Name);
-                    if (type == "addfriend" && target != null) target.Send(Wire.Line("friend_request", "username", me.Name));
+                    // a player who has the sender as a friend already gets no request window
+                    if (type == "addfriend" && target != null && !other.Friends.Contains(me.Name, StringComparer.OrdinalIgnoreCase)) target.Send(Wire.Line("friend_request", "username", me.Name));
                     break;
                 case "delfriend":
                 case "delignore":
@@ -251,6 +252,8 @@ namespace StandIn
         public Account Account;
         public string Room = string.Empty;
         public bool Idle;
+        /// <summary>Handed to a game or watching one, until the client says it is back in the lobby.</summary>
+        public bool InGame;
 
         public void Send(string line)
         {
