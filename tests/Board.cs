@@ -1,13 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The few objects of "Game Scene" that the game's code finds (scene data, which is not written):
-/// four boards of twenty linked nodes in a row, each colour's markers with Darren on its start,
-/// the cameras, the named objects, and the lists of GameHandler.
+/// The few objects of "Game Scene" and "Tutorial Scene" that the code finds (scene data, which is
+/// not written): four boards of twenty linked nodes in a row with eight mailbox nodes each, each
+/// colour's markers with Darren on its start, the cameras, the named objects, and the lists of
+/// GameHandler or TutorialHandler.
 /// </summary>
 public static class Board
 {
@@ -15,10 +17,11 @@ public static class Board
 
     public static void Register()
     {
-        EngineLoop.RegisterScene("Game Scene", Build);
+        EngineLoop.RegisterScene("Game Scene", () => Build(typeof(GameHandler)));
+        EngineLoop.RegisterScene("Tutorial Scene", () => Build(typeof(TutorialHandler)));
     }
 
-    static void Build()
+    static void Build(Type handlerType)
     {
         foreach (string name in new[] { "Darren", "Lisa", "Sandra", "Tom", "Earl", "MailTruck" })
         {
@@ -34,7 +37,15 @@ public static class Board
             for (int n = 0; n < 20; n++)
             {
                 row[n] = Child(nodes, "Node" + n, start + new Vector3(n * 2, 0, 0)).AddComponent<Node>();
-                row[n].type = n == 0 ? Node.nodeType.START : n == 10 ? Node.nodeType.JACKPOT : n % 5 == 0 ? Node.nodeType.EXTRAPLAYER : Node.nodeType.EMPTY;
+                row[n].type = n == 0 ? Node.nodeType.START : n == 10 ? Node.nodeType.JACKPOT : n % 5 == 0 ? Node.nodeType.EXTRAPLAYER
+                    : n % 5 % 2 == 0 ? Node.nodeType.MAILBOX : Node.nodeType.EMPTY;
+                if (row[n].type == Node.nodeType.MAILBOX)
+                {
+                    GameObject mailbox = Child(row[n].gameObject, "Mailbox", row[n].transform.position);
+                    mailbox.AddComponent<ObjectColor>();
+                    Child(mailbox, "Base", mailbox.transform.position).AddComponent<MeshRenderer>();
+                    mailbox.SetActive(false);
+                }
                 if (n > 0) row[n - 1].nextNode = row[n];
             }
             row[19].nextNode = row[0];
@@ -55,18 +66,24 @@ public static class Board
         foreach (string name in new[] { "SilverIcon", "RedIcon", "CyanIcon", "Leave Game Btn", "Loading Screen" }) new GameObject(name);
         Text(Child(Child(null, "Message Banner", Vector3.zero), "Bg", Vector3.zero), string.Empty);
 
-        GameObject handler = new GameObject("GameHandler");
-        GameHandler game = handler.AddComponent<GameHandler>();
+        GameObject handler = new GameObject(handlerType.Name);
+        Component game = handler.AddComponent(handlerType);
         Set(game, "viewScript", handler.AddComponent<SwitchView>());
         Set(game, "dice", new List<Dice> { Die(), Die() });
         Set(game, "diceSpawnPos", new List<GameObject> { new GameObject("Dice0"), new GameObject("Dice1"), new GameObject("Dice2"), new GameObject("Dice3") });
         Set(game, "phaseIcons", new List<Image> { new GameObject("Phase1").AddComponent<Image>(), new GameObject("Phase2").AddComponent<Image>(), new GameObject("Phase3").AddComponent<Image>() });
         foreach (string name in new[] { "moveAmt1", "moveAmt2", "moveAmt3" }) Set(game, name, Text(new GameObject(name + " Box"), "0"));
-        foreach (List<Text> list in new[] { game.summaryNames, game.summaryStages, game.summaryMoney, game.summaryStationMoney, game.summaryPoints })
+        foreach (string list in new[] { "summaryNames", "summaryStages", "summaryMoney", "summaryStationMoney", "summaryPoints" })
         {
-            for (int i = 0; i < 5; i++) list.Add(Text(null, string.Empty));
+            Set(game, list, Enumerable.Range(0, 5).Select(i => Text(null, string.Empty)).ToList());
         }
-        for (int i = 0; i < 4; i++) game.stationPointsText.Add(new GameObject("Station Points").AddComponent<TextMesh>());
+        GameObject split = new GameObject("Split Window");
+        split.SetActive(false);
+        Set(game, "splitWindow", split);
+        if (game is GameHandler)
+        {
+            for (int i = 0; i < 4; i++) ((GameHandler)game).stationPointsText.Add(new GameObject("Station Points").AddComponent<TextMesh>());
+        }
     }
 
     static GameObject Child(GameObject parent, string name, Vector3 position)
@@ -93,7 +110,7 @@ public static class Board
 
     public static void Set(object handler, string field, object value)
     {
-        handler.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(handler, value);
+        handler.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(handler, value);
     }
 }
 

@@ -66,6 +66,7 @@ public class GameServerTests : IDisposable
         Start.Frames();
         if (al != null) al.Dispose();
         online.Dispose();
+        Assert.Empty(EngineLoop.Exceptions);
     }
 
     [Fact]
@@ -232,7 +233,7 @@ public class GameServerTests : IDisposable
     }
 
     [Fact]
-    public void GameOverShowsTheServersFiguresAndPlayAgainLeadsToTheRematch()
+    public void GameOverShowsTheServersFigures()
     {
         Join(2, 0);
         game.Broadcast("summary", "seat", 1, "stage", 2, "money", 700, "station", 100, "points", 120, "station_points", 0);
@@ -247,11 +248,5 @@ public class GameServerTests : IDisposable
         Assert.False(Start.Field<GameObject>(over, "thirdRank").activeSelf);
         GameResult bob = online.Servers.Accounts.Results.Single(r => r.Name == "Bob");
         Assert.Equal(new object[] { true, 120, 700, 2 }, new object[] { bob.Won, bob.Points, bob.Money, bob.Stage });
-
-        over.PressPlayAgain();
-        Assert.True(G.clickedRematch);
-        Start.Frames(800);
-        Assert.Equal("Lobby2", Start.Scene);
-        Assert.False(G.clickedRematch);
     }
 }

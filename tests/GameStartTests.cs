@@ -46,6 +46,7 @@ public class GameStartTests : IDisposable
         others.ForEach(o => o.Dispose());
         online.Dispose();
         G.singlePlayer = G.lastGameisSP = false;
+        Assert.Empty(EngineLoop.Exceptions);
     }
 
     /// <summary>Bob hosts a room with Al in it.</summary>
@@ -61,7 +62,7 @@ public class GameStartTests : IDisposable
     }
 
     [Fact]
-    public void TheHostsStartHandsEveryMemberToTheGameWithTheBots()
+    public void TheHostsStartHandsEveryMemberToTheGameWithTheBotsAndTheRoomChatsOnInIt()
     {
         OtherPlayer al = RoomWithAl();
         OtherPlayer cy = Other(new OtherPlayer(online, "Cy"));
@@ -77,6 +78,10 @@ public class GameStartTests : IDisposable
         Assert.Equal(new[] { "Al", "Bob", "Bot 1", "" }, G.players.Select(p => p.Name));
         Start.Until(() => Globals.gamesList.Single().Started, "the room started");
         Assert.Equal("game_1", G.curRoom);
+
+        GameHandler.Instance.ClickSendChatBtn("good luck");
+        Assert.Equal("good luck", ChatServerController.Text(al.Expect("chat"), "msg"));
+        Start.Until(() => Start.Field<Text>(GameHandler.Instance, "chatText").text == "<color=white>Bob</color>: good luck", "the chat line");
     }
 
     [Fact]
