@@ -210,10 +210,12 @@ public class ChatServerTests
         using (OtherPlayer al = new OtherPlayer(online, "Al"))
         {
             online.LogIn("Bob");
+            Board.Register();
             Start.Load("Tutorial Scene");
             al.Send(new Chat().CreatePacket("welcome", string.Empty));
             Text chat = Start.Field<Text>(TutorialHandler.Instance, "chatText");
             Start.Until(() => chat.text.EndsWith("Al</color>: welcome"), "Al's line");
+            Assert.Empty(EngineLoop.Exceptions);
         }
     }
 
