@@ -416,6 +416,8 @@ public class GameServerController : MonoBehaviour
         globals.reconnecting = Flag(message, "rejoining");
         globals.inGame = true;
         globals.lastGameFinished = false;
+        globals.lastGameisSP = globals.singlePlayer;
+        PlayerPrefs.SetInt(globals.myName + "lastGameisSP", globals.singlePlayer ? 1 : 0);
         rejoinSeconds = Int(message, "rejoin_seconds");
         for (int i = 0; i < globals.players.Length; i++)
         {
@@ -464,13 +466,17 @@ public class GameServerController : MonoBehaviour
     }
 
     /// <summary>
-    /// What a rejoining player or a watcher cannot get from the GameHandler members: a seat's stage,
-    /// what it bought, and its points.
+    /// What a rejoining player or a watcher cannot get from the GameHandler members: a seat's stage
+    /// (and with it the truck's tour), what it bought, and its points.
     /// </summary>
     static void SeatState(Dictionary<string, object> message)
     {
         Player player = Globals.Instance.players[Int(message, "seat")];
         player.Stage = Text(message, "stage");
+        if (player.Stage == "3G" || player.Stage == "3N")
+        {
+            player.Markers[0].travelPlan = player.Stage == "3G" ? Marker.travelType.GRANDTOUR : Marker.travelType.TOUR;
+        }
         player.HasMailStation = Flag(message, "mail_station");
         player.TomStartedTour = Flag(message, "tom");
         player.HasEarl = Flag(message, "earl");

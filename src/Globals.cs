@@ -710,6 +710,9 @@ public class Globals : MonoBehaviour {
 	void OnLevelWasLoaded(int level) {
         if (SceneManager.GetActiveScene().name == "Lobby2")
         {
+            // Back in the lobby no single-player game is being started; rooms, the queue and
+            // challenges bring no single-player bots.
+            singlePlayer = false;
             if (this.updateEmail) {
                 if (Globals.Instance.facebookEnabled)
                 {
@@ -1244,10 +1247,10 @@ public class Globals : MonoBehaviour {
 	public void RemoveFromInviteList(Invite invite){
 		for(int i=0; i<inviteList.Count; ++i){
 			if(inviteList[i].RoomID == invite.RoomID){
+				inviteList.RemoveAt(i);
                 if (SceneManager.GetActiveScene().name == "Lobby2") {
 					LobbyHandler2.Instance.RemoveInvite(invite);
 				}
-				inviteList.RemoveAt(i);
 			}
 		}
 	}

@@ -230,6 +230,8 @@ public class LobbyHandler : MonoBehaviour
 
     public void ClickExitRandomQueue()
     {
+        timerActive = false;
+        waitingWindow.SetActive(false);
         ChatServerController.Instance.ExitRandomQueue();
     }
 

@@ -523,14 +523,14 @@ public class LobbyHandler2 : MonoBehaviour {
 
     public void AcceptedInvite(string roomID, Invite inviteToRemove) {
         ChatServerController.Instance.SendInviteAccept(roomID, true); //Send message to join room
-        RemoveInvite(inviteToRemove);
+        Globals.Instance.RemoveFromInviteList(inviteToRemove);
         // Accepting closes the invite window. Declining keeps it open for the remaining invites.
         invitesWindow.SetActive(false);
     }
 
     public void DeclinedInvite(string roomID, Invite inviteToRemove) {
         ChatServerController.Instance.SendInviteAccept(roomID, false);
-        RemoveInvite(inviteToRemove);
+        Globals.Instance.RemoveFromInviteList(inviteToRemove);
     }
 
     // Powered by UI input onClick events

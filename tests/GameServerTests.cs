@@ -207,9 +207,12 @@ public class GameServerTests : IDisposable
     [Fact]
     public void ALostConnectionOffersTheRejoinWhileTheGameServerAnswers()
     {
+        G.lastGameisSP = true; // as an earlier single-player game leaves it
         Join(1, 1);
         game.Broadcast("money", "colour", "navy", "gained", 300, "station_gained", 0, "event", "normal", "total", 300, "station", 0);
-        Start.Until(() => Bob.Money == 300, "the money");
+        GameServerController.Instance.BuyMailTruck();
+        GameServerController.Instance.ChooseTourMode(true);
+        Start.Until(() => Bob.Money == 300 && Bob.Stage == "3G", "the money and the grand tour");
         game.Drop("Bob");
         Start.Until(() => Start.Scene == "Lobby2", "the lobby");
         Assert.True(Start.Field<bool>(LobbyHandler2.Instance, "DCTimerActive"));
@@ -222,6 +225,7 @@ public class GameServerTests : IDisposable
         Assert.Equal(300, Bob.Money);
         Assert.Equal("$300", Handler.summaryMoney[1].text);
         Assert.Equal("Node0", Bob.Markers.Single().JumpTarget.name);
+        Assert.Equal(Marker.travelType.GRANDTOUR, Bob.Markers.Single().travelPlan);
         Assert.True(GameServerController.Instance.PingServer(port));
 
         online.Servers.Games.Stop();

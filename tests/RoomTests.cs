@@ -90,6 +90,7 @@ public class RoomTests
     {
         using (Online online = new Online(1))
         using (OtherPlayer al = new OtherPlayer(online, "Al"))
+        using (OtherPlayer cy = new OtherPlayer(online, "Cy"))
         {
             online.LogIn("Bob");
             Lobby.ClickCreateGame();
@@ -108,18 +109,21 @@ public class RoomTests
             Start.Until(() => Invites.Count == 1, "Al's invite");
             Assert.Equal("Al", Globals.inviteList.Single().Sender);
             Invites[0].ClickDecline();
-            Start.Until(() => Globals.inviteList.Count == 0, "the invite gone");
+            Assert.Equal("0 Room Invites", Start.Field<Text>(Lobby, "showInvitesText").text);
             Assert.Empty(Invites);
-
-            al.Send(new InviteUser().CreatePacket("Bob"));
-            Start.Until(() => Invites.Count == 1, "Al's second invite");
-            Start.Until(() => Globals.inviteList.Count == 0 && Invites.Count == 0, "the invite expired");
             Lobby.AcceptedInvite("game_2", new Invite());
             Start.Until(() => Alert() == "That invite has expired", "the refusal");
 
             al.Send(new InviteUser().CreatePacket("Bob"));
-            Start.Until(() => Invites.Count == 1, "Al's third invite");
-            Invites[0].ClickAccept();
+            Start.Until(() => Invites.Count == 1, "Al's second invite");
+            Start.Until(() => Globals.inviteList.Count == 0 && Invites.Count == 0, "the invite expired");
+
+            cy.Send(new CreateRoom().CreatePacket("Cy"));
+            cy.Send(new InviteUser().CreatePacket("Bob"));
+            al.Send(new InviteUser().CreatePacket("Bob"));
+            Start.Until(() => Invites.Count == 2, "Al's third invite and Cy's");
+            Invites.Single(i => i.Sender == "Al").ClickAccept();
+            Assert.Equal("1 Room Invites", Start.Field<Text>(Lobby, "showInvitesText").text);
             Start.Until(() => Lobby.MyRoomID == "2" && Slot(2) == "Bob", "Bob in Al's room");
         }
     }
@@ -151,6 +155,38 @@ public class RoomTests
             Start.Until(() => Rows.Count == 0 && Lobby.MyRoomID == string.Empty, "Cy's room closed for Bob");
             Assert.True(Start.Field<GameObject>(Lobby, "gamesListWindow").activeSelf);
         }
+    }
+
+    [Fact]
+    public void AfterLeavingASinglePlayerGameAJoinedRoomSeatsThePlayer()
+    {
+        using (Online online = new Online())
+        using (OtherPlayer al = new OtherPlayer(online, "Al"))
+        {
+            Board.Register();
+            online.LogIn("Bob");
+            Lobby.ClickStartSinglePlayerGame();
+            Start.Until(() => Start.Scene == "Game Scene" && Globals.Instance.inGame, "the single-player game");
+            GameHandler.Instance.LeaveGame();
+            Start.Until(() => Start.Scene == "Lobby2", "the lobby");
+            al.Send(new CreateRoom().CreatePacket("Al"));
+            Start.Until(() => Rows.Exists(r => r.Name1 == "Al"), "Al's room");
+            Rows.Find(r => r.Name1 == "Al").ClickJoin();
+            Start.Until(() => Slot(2) == "Bob", "Bob in Al's room");
+            Assert.Equal("Al", Slot(1));
+        }
+    }
+
+    [Fact]
+    public void LeavingTheRandomQueueClosesTheWaitingWindowAndStopsItsTimer()
+    {
+        Start.TitleScene();
+        Start.Load("Lobby2");
+        LobbyHandler.Instance.ClickJoinRandomQueue();
+        LobbyHandler.Instance.ClickExitRandomQueue();
+        Assert.False(Start.Field<GameObject>(LobbyHandler.Instance, "waitingWindow").activeSelf);
+        for (int i = 0; i < 41; i++) EngineLoop.Frame(1f);
+        Assert.Equal(string.Empty, Start.Field<Text>(LobbyHandler.Instance, "alertText").text);
     }
 
     [Fact]

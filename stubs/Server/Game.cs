@@ -260,7 +260,8 @@ namespace StandIn
             rolled = true;
             bot.Nodes[0] = (bot.Nodes[0] + die) % 20;
             Broadcast("roll", "roll", die);
-            Later(games.BotSeconds * 2, () =>
+            // the clients move the marker 1.5 s after the roll, each hop taking under half a second
+            Later(2 + die * 0.5, () =>
             {
                 if (count == turnCount) NextTurn();
             });

@@ -16,7 +16,7 @@ namespace StandIn
         /// <summary>The ports that the client's code names: the single-player games and the test server.</summary>
         public static readonly int[] FixedPorts = { 5818, 9519 };
 
-        /// <summary>How long a bot waits before it rolls; it passes the turn twice as long after.</summary>
+        /// <summary>How long a bot waits before it rolls; it passes the turn once its marker can have arrived.</summary>
         public double BotSeconds = 1.5;
 
         /// <summary>How long the seat of a player whose connection dropped is kept for a rejoin.</summary>
