@@ -77,8 +77,8 @@ namespace StandIn
                     break;
                 case "join_lobby":
                     Leave(client, MyRoom(client));
-                    if (client.InGame) Broadcast(Wire.Line("online", "username", me, "rank", Rank(client.Account)), client);
-                    client.InGame = false;
+                    if (client.InGameLine != null) Broadcast(Wire.Line("online", "username", me, "rank", Rank(client.Account)), client);
+                    client.InGameLine = null;
                     break;
                 case "initgame":
                     room = MyRoom(client);
@@ -213,11 +213,11 @@ namespace StandIn
             return port;
         }
 
-        /// <summary>Everyone else hears that a player went to a game, to play or to watch, until the player is back in the lobby.</summary>
+        /// <summary>Everyone else hears that a player went to a game, to play or to watch, and who logs in later hears it too.</summary>
         private void InGame(ChatClient client, bool spectator)
         {
-            client.InGame = true;
-            Broadcast(Wire.Line("ingame", "username", client.Account.Name, "rank", Rank(client.Account), "spectator", spectator), client);
+            client.InGameLine = Wire.Line("ingame", "username", client.Account.Name, "rank", Rank(client.Account), "spectator", spectator);
+            Broadcast(client.InGameLine, client);
         }
 
         private void Invite(ChatClient client, string name)

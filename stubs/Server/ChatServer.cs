@@ -207,6 +207,7 @@ namespace StandIn
                 "online", Online().Select(c => c.Account.Name + ";" + Rank(c.Account)),
                 "rooms", rooms.Values.Select(r => string.Join(";", new[] { r.Name, r.Slots[0], r.Slots[1], r.Slots[2], r.Slots[3], r.Started ? "true" : "false" }.Select(Wire.Escape)))));
             Broadcast(Wire.Line("online", "username", account.Name, "rank", Rank(account)), client);
+            foreach (ChatClient c in Online().Where(c => c.InGameLine != null)) client.Send(c.InGameLine);
         }
 
         /// <summary>The colour of a player's name in the lists.</summary>
@@ -252,8 +253,8 @@ namespace StandIn
         public Account Account;
         public string Room = string.Empty;
         public bool Idle;
-        /// <summary>Handed to a game or watching one, until the client says it is back in the lobby.</summary>
-        public bool InGame;
+        /// <summary>What everyone hears while the client plays or watches a game; null back in the lobby.</summary>
+        public string InGameLine;
 
         public void Send(string line)
         {
