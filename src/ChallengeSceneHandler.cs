@@ -104,6 +104,8 @@ public class ChallengeSceneHandler : MonoBehaviour {
             {
                 timerActive = false;
                 waitingWindow.SetActive(false);
+                parentGO.SetActive(true);
+                backBtn.SetActive(true);
                 DisplayErrorMessage("Error. Challenge request timed out. Please try again later");
             }
         }

@@ -268,9 +268,15 @@ public class FBHandler : MonoBehaviour
     {
         WWW www = new WWW(url);
         yield return www;
-        // The callback runs even if the download failed, so both picture callbacks must handle a
-        // null texture.
-        callback(www.texture, id);
+        // A failed download hands the callback a null texture, which both picture callbacks skip.
+        callback(www.error == null ? www.texture : null, id);
+        www.Dispose();
+    }
+
+    IEnumerator RetryQuery(FacebookDelegate callback)
+    {
+        yield return new WaitForSeconds(2);
+        FB.API(myQueryString, HttpMethod.GET, callback);
     }
 
     void LoadPicture(string url, LoadPictureCallback callback, string id)
@@ -382,15 +388,14 @@ public class FBHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Retries the same query on every error with no limit or delay, so a lasting failure keeps
-    /// requesting forever.
+    /// Retries the same query on every error, each time after a pause, until it answers.
     /// </summary>
     void APICallback(FBResult result)
     {
         //necessary, FB loags in pretty fast but the query takes awhile to retrice and stores it at this point
         if (result.Error != null)
         {
-            FB.API(myQueryString, HttpMethod.GET, APICallback);
+            StartCoroutine(RetryQuery(APICallback));
             return;
         }
 
@@ -411,13 +416,14 @@ public class FBHandler : MonoBehaviour
     {
         string rawText = string.Empty;
 
+        // A failed request stores nothing.
         if(result.Error != null)
         {
             rawText = result.Text;
+            return;
         }
 
-        // The text is parsed even when the request failed; a missing key leaves that field as an
-        // empty string.
+        // A missing key leaves that field as an empty string.
         Dictionary<string,object> dict = Util.Deserialize(result.Text);
         string id = "";
         string name = "";
@@ -441,8 +447,7 @@ public class FBHandler : MonoBehaviour
             bday = dict["birthday"].ToString();
         }
 
-        // The name and id go into Globals before the email check, so a failed request stores empty
-        // strings.
+        // The name and id go into Globals before the email check.
         Globals.Instance.myName = name;
         Globals.Instance.fbuid = id;
 
@@ -483,12 +488,17 @@ public class FBHandler : MonoBehaviour
     {
         if (result.Error != null)
         {
-            // Retries without limit, as APICallback does.
-            FB.API(myQueryString, HttpMethod.GET, GetFriendsCallBack);
+            // Retries after a pause, as APICallback does.
+            StartCoroutine(RetryQuery(GetFriendsCallBack));
             return;
         }
 
         friends = Util.DeserializeJSONFriends(result.Text);
+        // A reply without a friends list counts as no friends.
+        if (friends == null)
+        {
+            friends = new List<object>();
+        }
         fbFriends.Clear();
         // Set to the raw list size, but entries missing a name or id add no picture request, so
         // the count can stay above zero.

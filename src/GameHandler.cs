@@ -796,7 +796,7 @@ public class GameHandler : MonoBehaviour
 		{
 			ClearMarkers();
 			CreateMailTruckPrefab(mailtruckSpawnPos);
-			MoveDiceToNextPlayer(Globals.Instance.curPlayerNum,false);
+			MoveDiceToNextPlayer(viewScript.curBoardLoc,false);
 		}
 		
 		// Markers[0] must already exist. If the list is empty, this index throws.
@@ -1570,7 +1570,7 @@ public class GameHandler : MonoBehaviour
 					matchedPlayer.StationMoney += stationMoneyGained;
 					
 					// spawn money
-					SpawnMoney(moneyGained,matchedPlayer.Color.ToString().ToLower());// station start pass is sent from server as 200
+					SpawnMoney(stationMoneyGained,matchedPlayer.Color.ToString().ToLower());// station start pass is sent from server as 200
 					
 					// if extras, log that thay were added to player
 					EXTRAMONEYGAINED = moneyGained - MONEYATPASSSTART;

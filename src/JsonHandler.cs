@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 public class JsonHandler{
 
@@ -108,7 +109,8 @@ public class JsonHandler{
 			keywordvalues[j] = keywordvalues[j].Replace("\"", string.Empty);
 		}
 		
-		for (int i = 0; i < keywordvalues.Length; i += 2)
+		// An object left with no flat pair, such as {} or one that held only a list, adds nothing.
+		for (int i = 0; i + 1 < keywordvalues.Length; i += 2)
 		{
 			// Add throws on a repeated key, including one already taken by a list.
 			dictionary.Add(keywordvalues[i], keywordvalues[i + 1]);
@@ -135,7 +137,7 @@ public class JsonHandler{
 			}
 			else if (KVP.Value is int || KVP.Value is float || KVP.Value is double)
 			{
-				json += KVP.Value;
+				json += Convert.ToString(KVP.Value, CultureInfo.InvariantCulture);
 			}
 			else if (KVP.Value.GetType().IsArray)
 			{
@@ -151,7 +153,7 @@ public class JsonHandler{
 					}
 					else
 					{
-						json += objects[i] + ",";
+						json += Convert.ToString(objects[i], CultureInfo.InvariantCulture) + ",";
 					}
 				}
 				

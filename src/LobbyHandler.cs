@@ -526,6 +526,7 @@ public class LobbyHandler : MonoBehaviour
     public void ClearChatLog()
     {
         chatText.text = string.Empty;
+        chatLines = 0;
     }
 
     public void SubmitChatToServer(string msg)

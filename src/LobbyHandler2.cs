@@ -902,6 +902,7 @@ public class LobbyHandler2 : MonoBehaviour {
 
     public void ClearChatLog() {
         chatText.text = string.Empty;
+        chatLines = 0;
     }
 
     public void SubmitChatToServer(string msg) {

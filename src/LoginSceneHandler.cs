@@ -136,7 +136,10 @@ public class LoginSceneHandler : MonoBehaviour
         }
         else if (Input.GetKeyDown(KeyCode.Return))
         {
-            PressLogin();
+            if (inRegisterScene)
+                PressRegister();
+            else
+                PressLogin();
         }
     }
     public void PressFaceBookLogin()

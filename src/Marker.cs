@@ -495,7 +495,7 @@ public class Marker : MonoBehaviour
 
 							if (!markIsJumping)
 							{
-								if (Globals.Instance.myPlayer.Color == Globals.Instance.curPlayer.Color)
+								if (Globals.Instance.myPlayer != null && Globals.Instance.myPlayer.Color == Globals.Instance.curPlayer.Color)
 								{
 									GameHandler.Instance.SendMarkerLocations();
 								}

@@ -380,7 +380,7 @@ public class Player
         string str = 
             "Name: " + playerName + 
             " color: " + color + 
-            " markers: " + markers + 
+            " markers: " + markers.Count + 
             " money: " + money + 
             " points: " + points + 
             "stationpoints: " + stationPoints + 

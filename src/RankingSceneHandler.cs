@@ -246,41 +246,49 @@ public class RankingSceneHandler : MonoBehaviour
 
     public void ClickShowWinsRanking()
     {
+        DisplayNameAndScoreOnly();
         DisplayRanking(RankingServer.RANKINGTYPES.BESTPCT);
     }
 
     public void ClickShowStage1Ranking()
     {
+        DisplayNameAndScoreOnly();
         DisplayRanking(RankingServer.RANKINGTYPES.S1COMP);
     }
 
     public void ClickShowStage2Ranking()
     {
+        DisplayNameAndScoreOnly();
         DisplayRanking(RankingServer.RANKINGTYPES.S2COMP);
     }
 
     public void ClickShowStage3Ranking()
     {
+        DisplayNameAndScoreOnly();
         DisplayRanking(RankingServer.RANKINGTYPES.S3COMP);
     }
 
     public void ClickShowMoneyRanking()
     {
+        DisplayNameAndScoreOnly();
         DisplayRanking(RankingServer.RANKINGTYPES.MONEY);
     }
 
     public void ClickShowBiggestGainRanking()
     {
+        DisplayNameAndScoreOnly();
         DisplayRanking(RankingServer.RANKINGTYPES.BIGGESTGAIN);
     }
 
     public void ClickShowRichestGameRanking()
     {
+        DisplayNameAndScoreOnly();
         DisplayRanking(RankingServer.RANKINGTYPES.RICHESTGAME);
     }
 
     public void ClickShowRichestPlayerRanking()
     {
+        DisplayNameAndScoreOnly();
         DisplayRanking(RankingServer.RANKINGTYPES.RICHESTPLAYER);
     }
 

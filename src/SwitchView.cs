@@ -85,7 +85,7 @@ public class SwitchView : MonoBehaviour
                     case 0:
                         // Side 0 checks an upper bound too, since a forward turn to 45 comes from
                         // 315 and any angle above 44.9 would match at once.
-                        if (zoomInRot > 44.9f && zoomInRot < 50.0f)
+                        if (zoomInRot > 44.9f && zoomInRot < 180.0f)
                         {
                             zoomInRot = 45.0f;
                             zoomOutRot = zoomInRot;
@@ -149,13 +149,15 @@ public class SwitchView : MonoBehaviour
             }
             else
             {
-                // Only the zoom in camera turns in reverse, so the zoom out camera is left at its
-                // old angle.
+                // Both game cameras orbit together in reverse too.
                 zoomInGO.transform.RotateAround(camPivot.transform.position, Vector3.up, -moveSpeed * Time.deltaTime);
+                zoomOutGO.transform.RotateAround(camPivot.transform.position, Vector3.up, -moveSpeed * Time.deltaTime);
 
                 float zoomInRot = zoomInGO.transform.rotation.eulerAngles.y;
+                float zoomOutRot = zoomOutGO.transform.rotation.eulerAngles.y;
 
                 Vector3 zoomInPos = zoomInGO.transform.position;
+                Vector3 zoomOutPos = zoomOutGO.transform.position;
 
                 bool setPos = false;
 
@@ -165,8 +167,10 @@ public class SwitchView : MonoBehaviour
                         if (zoomInRot < 45.0f)
                         {
                             zoomInRot = 45.0f;
+                            zoomOutRot = zoomInRot;
 
                             zoomInPos = new Vector3(-20.0f, 10.0f, -20.0f);
+                            zoomOutPos = new Vector3(-25.0f, 25.0f, -25.0f);
                             setPos = true;
                         }
                         break;
@@ -174,8 +178,10 @@ public class SwitchView : MonoBehaviour
                         if (zoomInRot < 135.0f)
                         {
                             zoomInRot = 135.0f;
+                            zoomOutRot = zoomInRot;
 
                             zoomInPos = new Vector3(-20.0f, 10.0f, 20.0f);
+                            zoomOutPos = new Vector3(-25.0f, 25.0f, 25.0f);
                             setPos = true;
                         }
                         break;
@@ -183,8 +189,10 @@ public class SwitchView : MonoBehaviour
                         if (zoomInRot < 225.0f)
                         {
                             zoomInRot = 225.0f;
+                            zoomOutRot = zoomInRot;
 
                             zoomInPos = new Vector3(20.0f, 10.0f, 20.0f);
+                            zoomOutPos = new Vector3(25.0f, 25.0f, 25.0f);
                             setPos = true;
                         }
                         break;
@@ -194,8 +202,10 @@ public class SwitchView : MonoBehaviour
                         if (zoomInRot < 315.0f && zoomInRot > 45.0f)
                         {
                             zoomInRot = 315.0f;
+                            zoomOutRot = zoomInRot;
 
                             zoomInPos = new Vector3(20.0f, 10.0f, -20.0f);
+                            zoomOutPos = new Vector3(25.0f, 25.0f, -25.0f);
                             setPos = true;
                         }
                         break;
@@ -211,7 +221,9 @@ public class SwitchView : MonoBehaviour
                 }
 
                 zoomInGO.transform.position = zoomInPos;
+                zoomOutGO.transform.position = zoomOutPos;
                 zoomInGO.transform.rotation = Quaternion.Euler(new Vector3(30.0f, zoomInRot, 0.0f));
+                zoomOutGO.transform.rotation = Quaternion.Euler(new Vector3(30.0f, zoomOutRot, 0.0f));
             }
         }
     }

@@ -103,5 +103,8 @@ namespace UnityEngine
         public Texture2D texture { get { return new Texture2D { name = url }; } }
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
+
+        /// <summary>The stand-in holds no native memory to free.</summary>
+        public void Dispose() { }
     }
 }
