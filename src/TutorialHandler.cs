@@ -1853,7 +1853,7 @@ public class TutorialHandler : MonoBehaviour {
                     p.Money += moneyGained;
                     p.StationMoney += stationMoneyGained;
 
-                    SpawnMoney(moneyGained, p.Color.ToString().ToLower());
+                    SpawnMoney(stationMoneyGained, p.Color.ToString().ToLower());
 
                     bonus = moneyGained - ds;
                     if (bonus > 0) {

@@ -45,7 +45,7 @@ public class ChatServerTests
             Assert.Equal("3-30-1990", online.Servers.Accounts.Find("Bob").Birthday);
 
             login.ClickAlertOk();
-            login.PressRegister();
+            EngineLoop.PressKey(KeyCode.Return); // Return registers in the register layout
             Start.Until(() => Alert(login) == "The name Bob is already taken", "the refusal");
         }
     }
@@ -112,7 +112,27 @@ public class ChatServerTests
             Text chat = Start.Field<Text>(Lobby, "chatText");
             Start.Until(() => chat.text.EndsWith("<color=white>Al</color>: hello Bob"), "Al's line");
             Assert.Equal(2, chat.text.Split('\n').Length);
+
+            // a cleared log holds the lines that come after it, however many came before
+            for (int i = 0; i < 50; i++) al.Send(new Chat().CreatePacket("line " + i, string.Empty));
+            Start.Until(() => chat.text.EndsWith("line 49"), "fifty lines");
+            Lobby.ClearChatLog();
+            LobbyHandler.Instance.ClearChatLog();
+            al.Send(new Chat().CreatePacket("one", string.Empty));
+            al.Send(new Chat().CreatePacket("two", string.Empty));
+            al.Send(new Chat().CreatePacket("three", string.Empty));
+            Start.Until(() => chat.text.EndsWith("three"), "the lines after clearing");
+            Assert.Equal(3, chat.text.Split('\n').Length);
+            Assert.Equal(chat.text, Start.Field<Text>(LobbyHandler.Instance, "chatText").text);
         }
+    }
+
+    [Fact]
+    public void AnObjectWithNoFlatPairReadsAsItsListsAlone()
+    {
+        Assert.Empty(JsonHandler.Instance.GetJsonData("{}"));
+        Dictionary<string, object> data = JsonHandler.Instance.GetJsonData("{\"players\":[\"Al\",\"Bob\"]}");
+        Assert.Equal(new object[] { "\"Al\"", "\"Bob\"" }, (object[])data.Single().Value);
     }
 
     [Fact]

@@ -190,6 +190,20 @@ public class RoomTests
     }
 
     [Fact]
+    public void AChallengeWithNoAnswerTimesOutBackToTheChallengePanel()
+    {
+        Start.TitleScene();
+        Start.Load("Challenge Scene");
+        ChallengeSceneHandler challenge = ChallengeSceneHandler.Instance;
+        challenge.FillChallengeSlot("<color=#ffffffff>Al</color>");
+        challenge.ClickChallenge();
+        for (int i = 0; i < 40; i++) EngineLoop.Frame(1f);
+        Assert.Equal("Error. Challenge request timed out. Please try again later", Start.Field<Text>(challenge, "alertText").text);
+        Assert.True(Start.Field<GameObject>(challenge, "parentGO").activeSelf);
+        Assert.True(Start.Field<GameObject>(challenge, "backBtn").activeSelf);
+    }
+
+    [Fact]
     public void WatchingWithNoAnswerFailsAfterTwentySecondsEachTime()
     {
         Start.TitleScene();

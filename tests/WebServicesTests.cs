@@ -91,9 +91,6 @@ public class WebServicesTests : IDisposable
             foreach (var board in boards)
             {
                 bool nameAndScore = board.Score != "";
-                // The scene's buttons of the name-and-score boards also call DisplayNameAndScoreOnly,
-                // which only the best-game one does in code.
-                if (nameAndScore) Ranking.DisplayNameAndScoreOnly();
                 typeof(RankingSceneHandler).GetMethod(board.Button).Invoke(Ranking, null);
                 UntilRows(board.Script, board.Rows);
                 Assert.False(Start.Field<GameObject>(Ranking, shown).activeSelf);
