@@ -253,4 +253,41 @@ public class GameServerTests : IDisposable
         GameResult bob = online.Servers.Accounts.Results.Single(r => r.Name == "Bob");
         Assert.Equal(new object[] { true, 120, 700, 2 }, new object[] { bob.Won, bob.Points, bob.Money, bob.Stage });
     }
+
+    [Fact]
+    public void AReverseTurnTurnsTheZoomOutCameraToo()
+    {
+        Join(1, 0);
+        SwitchView view = Handler.GetComponent<SwitchView>();
+        view.RotateView(3);
+        Start.Until(() => !view.rotateTheView, "the reverse turn");
+        view.ZoomOutGameCam();
+        Assert.Equal(315f, G.CurCam.transform.rotation.eulerAngles.y, 0.1f);
+    }
+
+    [Fact]
+    public void ASpectatorSeesATokenLeaveStartAndTheOtherSlideUp()
+    {
+        online.LogIn("Bob");
+        Board.Register();
+        port = online.Servers.Games.Open();
+        al = new OtherGamePlayer(port, "Al", 1);
+        al.Expect("joined");
+        GameServerController.Instance.ConnectToServer(port, 1, -1);
+        Start.Until(() => Start.Scene == "Game Scene" && GameObject.Find("Loading Screen") == null, "the game to watch");
+        al.Send("buy_extra_player", "\"marker\":\"sandra\"");
+        Start.Until(() => G.players[0].Markers.Count == 2, "Al's Sandra");
+        Marker sandra = G.players[0].Markers[1];
+        Assert.Equal(-2f, sandra.transform.position.z);
+
+        al.Send("roll", "\"first\":1");
+        Start.Until(() => TextOf("gameLogText").EndsWith("Al Rolled: 1"), "Al's roll");
+        al.Send("split", "\"markers\":[\"darren\",\"sandra\"],\"amounts\":[1,0]");
+        AudioSource steps = Start.Field<AudioSource>(SoundHandler.Instance, "footStepsSource");
+        Start.Until(() => sandra.Jumping, "the slide");
+        Start.Until(() => !sandra.Jumping && !steps.isPlaying, "the landing and the steps' end");
+        Assert.Null(G.myPlayer);
+        Assert.Equal("Node1", G.players[0].Markers[0].JumpTarget.name);
+        Assert.Equal(0f, sandra.transform.position.z, 0.01f);
+    }
 }
