@@ -170,8 +170,6 @@ public class CreatePlayerList : MonoBehaviour
 	public void RemoveFromList(string playerName, PlayerListType listType)		
 	{
 		string parsedInputName = Globals.Instance.ParsePlayerName(playerName);
-		// The loop does not step back after RemoveAt. If two rows match one after the other, the
-		// second one is skipped.
 		for(int i = 0; i < playerList.Count; i++)
 		{
 			string parsedName = Globals.Instance.ParsePlayerName(playerList[i].Name);
@@ -188,6 +186,7 @@ public class CreatePlayerList : MonoBehaviour
 				}
 				Destroy(playerList[i].gameObject);
 				playerList.RemoveAt(i);
+				i--;
 			}
 		}
 	}

@@ -1248,6 +1248,7 @@ public class Globals : MonoBehaviour {
 		for(int i=0; i<inviteList.Count; ++i){
 			if(inviteList[i].RoomID == invite.RoomID){
 				inviteList.RemoveAt(i);
+				i--;
                 if (SceneManager.GetActiveScene().name == "Lobby2") {
 					LobbyHandler2.Instance.RemoveInvite(invite);
 				}

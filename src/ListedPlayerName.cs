@@ -68,10 +68,8 @@ public class ListedPlayerName : MonoBehaviour
 		// We strip the color tags to get the plain name
 		string[] nameParts = name.Split(new char[] {'<', '>'});
 		string plainName = name;
-		if(nameParts.Length > 1)
+		if(nameParts.Length > 2)
 		{
-			// A name containing only one tag character splits into exactly 2 parts, so index 2 is
-			// out of range.
 			plainName = nameParts[2];
 		}
 		

@@ -171,7 +171,7 @@ public class LobbyHandler : MonoBehaviour
         // open, and only when one of them is selected.
         if (changePassWindowActive)
         {
-            if (Input.GetKeyDown(KeyCode.Tab))
+            if (Input.GetKeyDown(KeyCode.Tab) && EventSystem.current.currentSelectedGameObject != null)
             {
                 if (EventSystem.current.currentSelectedGameObject.name == newPassInput.name)
                 {
@@ -367,6 +367,7 @@ public class LobbyHandler : MonoBehaviour
             {
                 ChatServerController.Instance.ChangeInfo("password", newPass);
                 changeWindow.SetActive(false);
+                changePassWindowActive = false;
             }
             else
             {
@@ -380,7 +381,7 @@ public class LobbyHandler : MonoBehaviour
     public void CloseChangeWindow()
     {
         changeWindow.SetActive(false);
-        // This is the only place the Tab handling flag is cleared.
+        // Turns off the Tab handling, as a successful password change does.
         changePassWindowActive = false;
     }
 

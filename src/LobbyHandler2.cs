@@ -226,7 +226,7 @@ public class LobbyHandler2 : MonoBehaviour {
             }
         }
 
-        if (changePassWindowActive && Input.GetKeyDown(KeyCode.Tab)) {
+        if (changePassWindowActive && Input.GetKeyDown(KeyCode.Tab) && EventSystem.current.currentSelectedGameObject != null) {
             // Tab only moves between the two password boxes. The match is by GameObject name, so
             // those two inputs need names that differ from each other and from other selectables.
             if (EventSystem.current.currentSelectedGameObject.name == newPassInput.name) {
@@ -734,6 +734,7 @@ public class LobbyHandler2 : MonoBehaviour {
             if (newpass == confpass) {
                 ChatServerController.Instance.ChangeInfo("password", newpass);
                 changeWindow.SetActive(false);
+                changePassWindowActive = false;
             } else {
                 DisplayErrorMessage("The 2 passwords do not match. Please try again");
                 // Both boxes are cleared on a mismatch, so the user has to retype both.

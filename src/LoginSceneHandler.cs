@@ -109,7 +109,7 @@ public class LoginSceneHandler : MonoBehaviour
         // input needs a distinct object name. In the register layout the order is email, username,
         // password, month, day, year, then back to email. In the login layout focus alternates
         // between username and password.
-        if (Input.GetKeyDown(KeyCode.Tab))
+        if (Input.GetKeyDown(KeyCode.Tab) && EventSystem.current.currentSelectedGameObject != null)
         {
             if (inRegisterScene)
             {
