@@ -50,11 +50,11 @@ public class RegisterServer : MonoBehaviour
         return email.Length >= MINEMAILLENGTH && Regex.IsMatch(email, @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
     }
 
-    public void Register(string name, string pass, string email, string birthday, string fifth)
+    public void Register(string name, string pass, string email, string birthday, string referrer)
     {
         Globals globals = Globals.Instance;
         string url = globals.webUrl + "register?name=" + globals.ConvertStringToURL(name) + "&pass=" + globals.ConvertStringToURL(pass)
-            + "&email=" + globals.ConvertStringToURL(email) + "&birthday=" + globals.ConvertStringToURL(birthday) + "&ref=" + globals.ConvertStringToURL(fifth);
+            + "&email=" + globals.ConvertStringToURL(email) + "&birthday=" + globals.ConvertStringToURL(birthday) + "&ref=" + globals.ConvertStringToURL(referrer);
         StartCoroutine(SendRegister(new WWW(url)));
     }
 
