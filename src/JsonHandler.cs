@@ -38,38 +38,38 @@ public class JsonHandler{
 			
 			// Starting three back skips the ": before the bracket; characters are gathered
 			// backwards until the key's opening quote, which becomes endIndex.
-			for (int preark = startIndex - 3; preark > -1; preark--)
+			for (int keyIndex = startIndex - 3; keyIndex > -1; keyIndex--)
 			{
-				if (json[preark] == '\"')
+				if (json[keyIndex] == '\"')
 				{
-					endIndex = preark;
+					endIndex = keyIndex;
 					break;
 				}
 				else
 				{
-					key += json[preark];
+					key += json[keyIndex];
 				}
 			}
 			
-			string prearkey = key;
+			string reversedKey = key;
 			key = string.Empty;
 			
-			for (int i = prearkey.Length - 1; i > -1; i--)
+			for (int i = reversedKey.Length - 1; i > -1; i--)
 			{
-				key += prearkey[i];
+				key += reversedKey[i];
 			}
 			
 			string values = string.Empty;
 			
-			for (int sqarr = startIndex + 1; sqarr < json.Length; sqarr++)
+			for (int valueIndex = startIndex + 1; valueIndex < json.Length; valueIndex++)
 			{
-				if (json[sqarr] != ']')
+				if (json[valueIndex] != ']')
 				{
-					values += json[sqarr];
+					values += json[valueIndex];
 				}
 				else
 				{
-					removalIndex = sqarr;
+					removalIndex = valueIndex;
 					break;
 				}
 			}
