@@ -14,7 +14,7 @@ public class CreateGameRoomList : MonoBehaviour
 
 		for(int i = 0; i < rooms.Count; i++)
 		{
-			GameObject tempRoom = Instantiate(Resources.Load<GameObject>("Prefabs/GameRoom")) as GameObject;
+			GameObject tempRoom = Instantiate(Resources.Load<GameObject>("Prefabs/GameRoom"));
 			// This strips "(Clone)" from the name of the GameRoom instance.
 			tempRoom.name = tempRoom.name.Substring(0, tempRoom.name.Length - 7);
 

@@ -20,7 +20,7 @@ public class CreateInviteList : MonoBehaviour
 
 	public void AddToInviteList(Invite invite)
 	{
-		GameObject tempInvite = Instantiate(Resources.Load<GameObject>("Prefabs/Invite")) as GameObject;
+		GameObject tempInvite = Instantiate(Resources.Load<GameObject>("Prefabs/Invite"));
 		// This strips "(Clone)" from the name of the Invite instance.
 		tempInvite.name = tempInvite.name.Substring(0, tempInvite.name.Length - 7);
 

@@ -14,7 +14,7 @@ public class CreateOtherRankedList : MonoBehaviour
 
 		for(int i = 0; i < rankedPeople.Count; i++)
 		{
-			GameObject tempName = Instantiate(Resources.Load<GameObject>("Prefabs/RankedItem2")) as GameObject;
+			GameObject tempName = Instantiate(Resources.Load<GameObject>("Prefabs/RankedItem2"));
 			// This strips "(Clone)" from the name of the RankedItem2 instance.
 			tempName.name = tempName.name.Substring(0, tempName.name.Length - 7);
 

@@ -33,7 +33,7 @@ public class CreatePlayerList : MonoBehaviour
 		// Now we make a Ranked Item Prefab for each element in our input list
 		for(int i = 0; i < people.Count; i++)
 		{
-			GameObject tempName = Instantiate(Resources.Load<GameObject>("Prefabs/ListedPlayerName")) as GameObject;
+			GameObject tempName = Instantiate(Resources.Load<GameObject>("Prefabs/ListedPlayerName"));
 			// Unity names a clone "<prefab>(Clone)", and cutting the last 7 characters restores
 			// the prefab name. For example "ListedPlayerName(Clone)" becomes "ListedPlayerName".
 			tempName.name = tempName.name.Substring(0, tempName.name.Length - 7);
@@ -130,7 +130,7 @@ public class CreatePlayerList : MonoBehaviour
 	// Adds a single player into our list
 	public void AddToList(Person player, PlayerListType listType)
 	{
-		GameObject tempName = Instantiate(Resources.Load<GameObject>("Prefabs/ListedPlayerName")) as GameObject;
+		GameObject tempName = Instantiate(Resources.Load<GameObject>("Prefabs/ListedPlayerName"));
 		// This strips "(Clone)" from the instance name, the same as in PopulateList.
 		tempName.name = tempName.name.Substring(0, tempName.name.Length - 7);
 		
@@ -269,7 +269,7 @@ public class CreatePlayerList : MonoBehaviour
 		for(int i = 0; i < newList.Count; i++)
 		{
 			// We make a list per person who is in the input list
-			GameObject tempName = Instantiate(Resources.Load<GameObject>("Prefabs/ListedPlayerName")) as GameObject;
+			GameObject tempName = Instantiate(Resources.Load<GameObject>("Prefabs/ListedPlayerName"));
 			// This strips "(Clone)" from the instance name, the same as elsewhere.
 			tempName.name = tempName.name.Substring(0, tempName.name.Length - 7);
 			

@@ -20,7 +20,7 @@ public class CreateRankedList : MonoBehaviour
 		// Now we make a Ranked Item Prefab for each element in our input list
 		for(int i = 0; i < rankedPeople.Count; i++)
 		{
-			GameObject tempName = Instantiate(Resources.Load<GameObject>("Prefabs/RankedItem")) as GameObject;
+			GameObject tempName = Instantiate(Resources.Load<GameObject>("Prefabs/RankedItem"));
 			// This strips "(Clone)" from the name of the RankedItem instance.
 			tempName.name = tempName.name.Substring(0, tempName.name.Length - 7);
 			
