@@ -380,8 +380,8 @@ public class CreatePlayerList : MonoBehaviour
 		string parsedName = Globals.Instance.ParsePlayerName(playerName);
 		for(int i = 0; i < Globals.ignoreList.Count; i++)
 		{
-			string parsedFriendName = Globals.Instance.ParsePlayerName(Globals.ignoreList[i].Name);
-			if(parsedFriendName == parsedName)
+			string parsedIgnoredName = Globals.Instance.ParsePlayerName(Globals.ignoreList[i].Name);
+			if(parsedIgnoredName == parsedName)
 			{
 				return true;
 			}
