@@ -933,8 +933,7 @@ public class LobbyHandler2 : MonoBehaviour {
             // ahead gives 90, and a past dcTime gives a negative value.
             TimeSpan countDown = Globals.Instance.dcTime.Subtract(DateTime.Now);
             Debug.Log("dcTime - DateTime.Now is: " + countDown.TotalSeconds);
-            float convertedTime = System.Convert.ToSingle(countDown.TotalSeconds);
-            DCTimer = convertedTime;
+            DCTimer = System.Convert.ToSingle(countDown.TotalSeconds);
             DCTimerActive = true;
         } else {
             DisplayErrorMessage("You've been disconnected, but the match was about to end so you cannot rejoin.");
