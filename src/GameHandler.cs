@@ -115,7 +115,7 @@ public class GameHandler : MonoBehaviour
 	//timer variables
 	private bool splitRoll = false;
 	private bool timerActive = false;
-	private float timer = 30f;
+	private float timer = STARTTIME;
 	
 	//camera transition variables
 	private bool updateCamsRect = false;
