@@ -26,14 +26,14 @@ public class Dice : MonoBehaviour {
 		}
 		set {
 			faceUp = value;
-			ShowFaceUp((int)faceUp);
+			ShowFaceUp(faceUp);
 		}
 	}
 
-	void ShowFaceUp (int diceSide) {
+	void ShowFaceUp (DiceSide diceSide) {
 		// The added whole turns of 2880, 2160 and 1440 degrees make the die spin eight, six and
 		// four times before it rests on the same face.
-		LeanTween.rotate(gameObject, GetDieRotation( (DiceSide)diceSide ) + new Vector3(2880, 2160, 1440), 1.2f);
+		LeanTween.rotate(gameObject, GetDieRotation( diceSide ) + new Vector3(2880, 2160, 1440), 1.2f);
 	}
 
 	public void showRandomSide () {
