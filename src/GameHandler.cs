@@ -1229,9 +1229,9 @@ public class GameHandler : MonoBehaviour
 					{
 						// algo: set jumptarget amt -1. then send marker to the parent board position. then reset parent bool and increfment start amt
 						// only remove markeramt if its greater than 0
-                        if (curMarker.GetComponent<Marker>().JumpTarget.markerAmt > 0)
+                        if (curMarker.JumpTarget.markerAmt > 0)
                         {
-                            curMarker.GetComponent<Marker>().JumpTarget.markerAmt--;	
+                            curMarker.JumpTarget.markerAmt--;	
                         }
 						curMarker.transform.position = curMarker.transform.parent.position;
 						curMarker.InitJump();
