@@ -566,7 +566,7 @@ public class TutorialHandler : MonoBehaviour {
         main.transform.parent = parent.transform;
         main.transform.position = parent.transform.position;
         for (int i = 0; i < amt; i++) {
-            GameObject temp = Instantiate(Resources.Load<GameObject>("Prefabs/" + prefabName + "NonMarker")) as GameObject;
+            GameObject temp = Instantiate(Resources.Load<GameObject>("Prefabs/" + prefabName + "NonMarker"));
             SpriteRenderer sr = temp.GetComponent<SpriteRenderer>();
             temp.transform.parent = main.transform;
             temp.transform.position = main.transform.position;
@@ -1724,7 +1724,7 @@ public class TutorialHandler : MonoBehaviour {
     //Places a sticker with amt text at specified node;
     public void PlaceSticker(string color, int node) {
 
-        GameObject sticker = Instantiate(Resources.Load<GameObject>("Prefabs/Sticker")) as GameObject;
+        GameObject sticker = Instantiate(Resources.Load<GameObject>("Prefabs/Sticker"));
 
         string name = sticker.name;
         // Removes the seven-character "(Clone)" suffix that Instantiate adds to the name.
@@ -2155,7 +2155,7 @@ public class TutorialHandler : MonoBehaviour {
 
         for (int i = 0; i < amt; i++) {
 
-            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money20")) as GameObject;
+            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money20"));
             SpriteRenderer sr = newMoney.GetComponent<SpriteRenderer>();
 
             newMoney.transform.parent = parent.transform;
@@ -2227,7 +2227,7 @@ public class TutorialHandler : MonoBehaviour {
 
         for (int i = 0; i < amt; i++) {
 
-            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money40")) as GameObject;
+            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money40"));
             SpriteRenderer sr = newMoney.GetComponent<SpriteRenderer>();
 
             newMoney.transform.parent = parent.transform;
@@ -2296,7 +2296,7 @@ public class TutorialHandler : MonoBehaviour {
 
         for (int i = 0; i < amt; i++) {
 
-            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money100")) as GameObject;
+            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money100"));
             SpriteRenderer sr = newMoney.GetComponent<SpriteRenderer>();
 
             newMoney.transform.parent = parent.transform;
@@ -2363,7 +2363,7 @@ public class TutorialHandler : MonoBehaviour {
         }
 
         for (int i = 0; i < amt; i++) {
-            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money500")) as GameObject;
+            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money500"));
             SpriteRenderer sr = newMoney.GetComponent<SpriteRenderer>();
 
             newMoney.transform.parent = parent.transform;
@@ -2449,20 +2449,20 @@ public class TutorialHandler : MonoBehaviour {
 
         switch (mType) {
             case Marker.markerType.DARREN:
-                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Darren Marker")) as GameObject;
+                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Darren Marker"));
                 break;
             case Marker.markerType.LISA:
-                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Lisa Marker")) as GameObject;
+                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Lisa Marker"));
                 break;
 
             case Marker.markerType.SANDRA:
-                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Sandra Marker")) as GameObject;
+                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Sandra Marker"));
                 break;
             case Marker.markerType.TOM:
-                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Tom Marker")) as GameObject;
+                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Tom Marker"));
                 break;
             case Marker.markerType.EARL:
-                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Earl Marker")) as GameObject;
+                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Earl Marker"));
                 break;
             default:
                 Debug.Log("ERROR: reached default case in marker prefab creation!");
@@ -2511,7 +2511,7 @@ public class TutorialHandler : MonoBehaviour {
 
     void CreateMailTruckPrefab(int mailtruckSpawnPos) {
 
-        GameObject temp = Instantiate(Resources.Load<GameObject>("Prefabs/MailTruck Marker")) as GameObject;
+        GameObject temp = Instantiate(Resources.Load<GameObject>("Prefabs/MailTruck Marker"));
 
         string name = temp.name;
         temp.name = name.Substring(0, name.Length - 7);
@@ -2594,23 +2594,23 @@ public class TutorialHandler : MonoBehaviour {
         GameObject go = null;
         switch (type) {
             case Marker.markerType.DARREN:
-                go = Instantiate(Resources.Load<GameObject>("Prefabs/Darren Marker")) as GameObject;
+                go = Instantiate(Resources.Load<GameObject>("Prefabs/Darren Marker"));
                 break;
             case Marker.markerType.EARL:
-                go = Instantiate(Resources.Load<GameObject>("Prefabs/Earl Marker")) as GameObject;
+                go = Instantiate(Resources.Load<GameObject>("Prefabs/Earl Marker"));
                 break;
             case Marker.markerType.LISA:
-                go = Instantiate(Resources.Load<GameObject>("Prefabs/Lisa Marker")) as GameObject;
+                go = Instantiate(Resources.Load<GameObject>("Prefabs/Lisa Marker"));
                 break;
             case Marker.markerType.MAILTRUCK:
-                go = Instantiate(Resources.Load<GameObject>("Prefabs/MailTruck Marker")) as GameObject;
+                go = Instantiate(Resources.Load<GameObject>("Prefabs/MailTruck Marker"));
 
                 break;
             case Marker.markerType.SANDRA:
-                go = Instantiate(Resources.Load<GameObject>("Prefabs/Sandra Marker")) as GameObject;
+                go = Instantiate(Resources.Load<GameObject>("Prefabs/Sandra Marker"));
                 break;
             case Marker.markerType.TOM:
-                go = Instantiate(Resources.Load<GameObject>("Prefabs/Tom Marker")) as GameObject;
+                go = Instantiate(Resources.Load<GameObject>("Prefabs/Tom Marker"));
                 break;
             default:
                 break;
