@@ -2717,7 +2717,7 @@ public class TutorialHandler : MonoBehaviour {
 
         // NOTSET hides the third name and its move box, so only the active boxes add up in the
         // split total.
-        if ((int)name3 == (int)Marker.markerType.NOTSET) {
+        if (name3 == Marker.markerType.NOTSET) {
             Debug.Log("hiding 3rd name");
             splitName3.gameObject.SetActive(false);
             moveAmt3.transform.parent.gameObject.SetActive(false);
