@@ -1505,16 +1505,16 @@ public class TutorialHandler : MonoBehaviour {
 
                         switch (Globals.Instance.players[playerNum].Color) {
                             case Globals.turn.NAVY:
-                                newPos.z -= 2 * markerAmt;
+                                newPos.z -= STARTPOSOFFSET * markerAmt;
                                 break;
                             case Globals.turn.CYAN:
-                                newPos.x -= 2 * markerAmt;
+                                newPos.x -= STARTPOSOFFSET * markerAmt;
                                 break;
                             case Globals.turn.RED:
-                                newPos.z += 2 * markerAmt;
+                                newPos.z += STARTPOSOFFSET * markerAmt;
                                 break;
                             case Globals.turn.SILVER:
-                                newPos.x += 2 * markerAmt;
+                                newPos.x += STARTPOSOFFSET * markerAmt;
                                 break;
                             default:
                                 break;
@@ -2489,16 +2489,16 @@ public class TutorialHandler : MonoBehaviour {
 
             switch (Globals.Instance.curPlayer.Color) {
                 case Globals.turn.NAVY:
-                    newPos.z -= 2 * markerAmt;
+                    newPos.z -= STARTPOSOFFSET * markerAmt;
                     break;
                 case Globals.turn.CYAN:
-                    newPos.x -= 2 * markerAmt;
+                    newPos.x -= STARTPOSOFFSET * markerAmt;
                     break;
                 case Globals.turn.RED:
-                    newPos.z += 2 * markerAmt;
+                    newPos.z += STARTPOSOFFSET * markerAmt;
                     break;
                 case Globals.turn.SILVER:
-                    newPos.x += 2 * markerAmt;
+                    newPos.x += STARTPOSOFFSET * markerAmt;
                     break;
                 default:
                     break;
