@@ -1800,7 +1800,7 @@ public class TutorialHandler : MonoBehaviour {
     public void GiveMoney(string playerColor, int moneyGained, int stationMoneyGained, TutorialHandler.moneyEvent specialEvent, int totalMoney, int totalStationMoney) {
 
         //get player reference
-        int ds = 100;
+        int startMoney = 100;
         int bonus = 0;
         Player p = null;
 
@@ -1823,13 +1823,13 @@ public class TutorialHandler : MonoBehaviour {
 
                 if (moneyGained > 0) {
 
-                    msgBnrHandler.DisplayMessage(p.Name + "'s Darren just earned $" + ds + " for passing start!");
-                    LogAction(p.Name + "'s Darren just earned $" + ds + " for passing start!");
+                    msgBnrHandler.DisplayMessage(p.Name + "'s Darren just earned $" + startMoney + " for passing start!");
+                    LogAction(p.Name + "'s Darren just earned $" + startMoney + " for passing start!");
 
                     p.Money += moneyGained;
 
                     //additional money earned by landing on bills
-                    bonus = moneyGained - ds;
+                    bonus = moneyGained - startMoney;
                     if (bonus > 0) {
                         msgBnrHandler.DisplayMessage(p.Name + " collected $" + bonus);
                         LogAction(p.Name + " collected $" + bonus);
@@ -1847,15 +1847,15 @@ public class TutorialHandler : MonoBehaviour {
 
                 if (moneyGained > 0 && stationMoneyGained > 0) {
 
-                    msgBnrHandler.DisplayMessage(p.Name + "'s Darren just earned $" + ds + " and sent $" + stationMoneyGained + " to their station!");
-                    LogAction(p.Name + "'s Darren just earned $" + ds + " and sent $" + stationMoneyGained + " to their station!");
+                    msgBnrHandler.DisplayMessage(p.Name + "'s Darren just earned $" + startMoney + " and sent $" + stationMoneyGained + " to their station!");
+                    LogAction(p.Name + "'s Darren just earned $" + startMoney + " and sent $" + stationMoneyGained + " to their station!");
 
                     p.Money += moneyGained;
                     p.StationMoney += stationMoneyGained;
 
                     SpawnMoney(stationMoneyGained, p.Color.ToString().ToLower());
 
-                    bonus = moneyGained - ds;
+                    bonus = moneyGained - startMoney;
                     if (bonus > 0) {
                         msgBnrHandler.DisplayMessage(p.Name + " collected $" + bonus);
                         LogAction(p.Name + " collected $" + bonus);
@@ -1894,10 +1894,10 @@ public class TutorialHandler : MonoBehaviour {
                 if (moneyGained > 0) {
 
                     //calculate bonus money
-                    bonus = moneyGained - ds;
+                    bonus = moneyGained - startMoney;
 
-                    msgBnrHandler.DisplayMessage("Tom collected $" + bonus + " from " + p.Name + "'s station and got a bonus $" + ds + " for landing on start!");
-                    LogAction("Tom collected $" + bonus + " from " + p.Name + "'s station and got a bonus $" + ds + " for landing on start!");
+                    msgBnrHandler.DisplayMessage("Tom collected $" + bonus + " from " + p.Name + "'s station and got a bonus $" + startMoney + " for landing on start!");
+                    LogAction("Tom collected $" + bonus + " from " + p.Name + "'s station and got a bonus $" + startMoney + " for landing on start!");
 
                     p.Money += moneyGained;
                     p.StationMoney = 0;
