@@ -760,9 +760,9 @@ public class TutorialHandler : MonoBehaviour {
             timerActive = true;
             // Only the first character of the stage counts, so "2T", "3N" and "3G" fall under
             // their numeric stage.
-            string curStage = Globals.Instance.myPlayer.Stage.Substring(0, 1);
+            string stageNumber = Globals.Instance.myPlayer.Stage.Substring(0, 1);
 
-            switch (curStage) {
+            switch (stageNumber) {
                 case "1":
                     PromptsForStage1();
                     break;
