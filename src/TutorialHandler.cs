@@ -1487,8 +1487,8 @@ public class TutorialHandler : MonoBehaviour {
                 Marker temp = Globals.Instance.players[playerNum].Markers[i];
                 if (temp.mType == type) {
                     // Never takes the old node's count below zero.
-                    if (temp.GetComponent<Marker>().JumpTarget.markerAmt > 0) {
-                        temp.GetComponent<Marker>().JumpTarget.markerAmt--;
+                    if (temp.JumpTarget.markerAmt > 0) {
+                        temp.JumpTarget.markerAmt--;
                     }
                     temp.transform.position = temp.transform.parent.position;
                     temp.InitJump();
