@@ -566,7 +566,7 @@ public class TutorialHandler : MonoBehaviour {
         main.transform.parent = parent.transform;
         main.transform.position = parent.transform.position;
         for (int i = 0; i < amt; i++) {
-            GameObject temp = Instantiate(Resources.Load<GameObject>("Prefabs/" + prefabName + "NonMarker")) as GameObject;
+            GameObject temp = Instantiate(Resources.Load<GameObject>("Prefabs/" + prefabName + "NonMarker"));
             SpriteRenderer sr = temp.GetComponent<SpriteRenderer>();
             temp.transform.parent = main.transform;
             temp.transform.position = main.transform.position;
@@ -760,9 +760,9 @@ public class TutorialHandler : MonoBehaviour {
             timerActive = true;
             // Only the first character of the stage counts, so "2T", "3N" and "3G" fall under
             // their numeric stage.
-            string curStage = Globals.Instance.myPlayer.Stage.Substring(0, 1);
+            string stageNumber = Globals.Instance.myPlayer.Stage.Substring(0, 1);
 
-            switch (curStage) {
+            switch (stageNumber) {
                 case "1":
                     PromptsForStage1();
                     break;
@@ -1487,8 +1487,8 @@ public class TutorialHandler : MonoBehaviour {
                 Marker temp = Globals.Instance.players[playerNum].Markers[i];
                 if (temp.mType == type) {
                     // Never takes the old node's count below zero.
-                    if (temp.GetComponent<Marker>().JumpTarget.markerAmt > 0) {
-                        temp.GetComponent<Marker>().JumpTarget.markerAmt--;
+                    if (temp.JumpTarget.markerAmt > 0) {
+                        temp.JumpTarget.markerAmt--;
                     }
                     temp.transform.position = temp.transform.parent.position;
                     temp.InitJump();
@@ -1505,16 +1505,16 @@ public class TutorialHandler : MonoBehaviour {
 
                         switch (Globals.Instance.players[playerNum].Color) {
                             case Globals.turn.NAVY:
-                                newPos.z -= 2 * markerAmt;
+                                newPos.z -= STARTPOSOFFSET * markerAmt;
                                 break;
                             case Globals.turn.CYAN:
-                                newPos.x -= 2 * markerAmt;
+                                newPos.x -= STARTPOSOFFSET * markerAmt;
                                 break;
                             case Globals.turn.RED:
-                                newPos.z += 2 * markerAmt;
+                                newPos.z += STARTPOSOFFSET * markerAmt;
                                 break;
                             case Globals.turn.SILVER:
-                                newPos.x += 2 * markerAmt;
+                                newPos.x += STARTPOSOFFSET * markerAmt;
                                 break;
                             default:
                                 break;
@@ -1724,7 +1724,7 @@ public class TutorialHandler : MonoBehaviour {
     //Places a sticker with amt text at specified node;
     public void PlaceSticker(string color, int node) {
 
-        GameObject sticker = Instantiate(Resources.Load<GameObject>("Prefabs/Sticker")) as GameObject;
+        GameObject sticker = Instantiate(Resources.Load<GameObject>("Prefabs/Sticker"));
 
         string name = sticker.name;
         // Removes the seven-character "(Clone)" suffix that Instantiate adds to the name.
@@ -1800,7 +1800,7 @@ public class TutorialHandler : MonoBehaviour {
     public void GiveMoney(string playerColor, int moneyGained, int stationMoneyGained, TutorialHandler.moneyEvent specialEvent, int totalMoney, int totalStationMoney) {
 
         //get player reference
-        int ds = 100;
+        int startMoney = 100;
         int bonus = 0;
         Player p = null;
 
@@ -1823,13 +1823,13 @@ public class TutorialHandler : MonoBehaviour {
 
                 if (moneyGained > 0) {
 
-                    msgBnrHandler.DisplayMessage(p.Name + "'s Darren just earned $" + ds + " for passing start!");
-                    LogAction(p.Name + "'s Darren just earned $" + ds + " for passing start!");
+                    msgBnrHandler.DisplayMessage(p.Name + "'s Darren just earned $" + startMoney + " for passing start!");
+                    LogAction(p.Name + "'s Darren just earned $" + startMoney + " for passing start!");
 
                     p.Money += moneyGained;
 
                     //additional money earned by landing on bills
-                    bonus = moneyGained - ds;
+                    bonus = moneyGained - startMoney;
                     if (bonus > 0) {
                         msgBnrHandler.DisplayMessage(p.Name + " collected $" + bonus);
                         LogAction(p.Name + " collected $" + bonus);
@@ -1847,15 +1847,15 @@ public class TutorialHandler : MonoBehaviour {
 
                 if (moneyGained > 0 && stationMoneyGained > 0) {
 
-                    msgBnrHandler.DisplayMessage(p.Name + "'s Darren just earned $" + ds + " and sent $" + stationMoneyGained + " to their station!");
-                    LogAction(p.Name + "'s Darren just earned $" + ds + " and sent $" + stationMoneyGained + " to their station!");
+                    msgBnrHandler.DisplayMessage(p.Name + "'s Darren just earned $" + startMoney + " and sent $" + stationMoneyGained + " to their station!");
+                    LogAction(p.Name + "'s Darren just earned $" + startMoney + " and sent $" + stationMoneyGained + " to their station!");
 
                     p.Money += moneyGained;
                     p.StationMoney += stationMoneyGained;
 
                     SpawnMoney(stationMoneyGained, p.Color.ToString().ToLower());
 
-                    bonus = moneyGained - ds;
+                    bonus = moneyGained - startMoney;
                     if (bonus > 0) {
                         msgBnrHandler.DisplayMessage(p.Name + " collected $" + bonus);
                         LogAction(p.Name + " collected $" + bonus);
@@ -1894,10 +1894,10 @@ public class TutorialHandler : MonoBehaviour {
                 if (moneyGained > 0) {
 
                     //calculate bonus money
-                    bonus = moneyGained - ds;
+                    bonus = moneyGained - startMoney;
 
-                    msgBnrHandler.DisplayMessage("Tom collected $" + bonus + " from " + p.Name + "'s station and got a bonus $" + ds + " for landing on start!");
-                    LogAction("Tom collected $" + bonus + " from " + p.Name + "'s station and got a bonus $" + ds + " for landing on start!");
+                    msgBnrHandler.DisplayMessage("Tom collected $" + bonus + " from " + p.Name + "'s station and got a bonus $" + startMoney + " for landing on start!");
+                    LogAction("Tom collected $" + bonus + " from " + p.Name + "'s station and got a bonus $" + startMoney + " for landing on start!");
 
                     p.Money += moneyGained;
                     p.StationMoney = 0;
@@ -2155,7 +2155,7 @@ public class TutorialHandler : MonoBehaviour {
 
         for (int i = 0; i < amt; i++) {
 
-            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money20")) as GameObject;
+            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money20"));
             SpriteRenderer sr = newMoney.GetComponent<SpriteRenderer>();
 
             newMoney.transform.parent = parent.transform;
@@ -2227,7 +2227,7 @@ public class TutorialHandler : MonoBehaviour {
 
         for (int i = 0; i < amt; i++) {
 
-            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money40")) as GameObject;
+            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money40"));
             SpriteRenderer sr = newMoney.GetComponent<SpriteRenderer>();
 
             newMoney.transform.parent = parent.transform;
@@ -2296,7 +2296,7 @@ public class TutorialHandler : MonoBehaviour {
 
         for (int i = 0; i < amt; i++) {
 
-            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money100")) as GameObject;
+            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money100"));
             SpriteRenderer sr = newMoney.GetComponent<SpriteRenderer>();
 
             newMoney.transform.parent = parent.transform;
@@ -2363,7 +2363,7 @@ public class TutorialHandler : MonoBehaviour {
         }
 
         for (int i = 0; i < amt; i++) {
-            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money500")) as GameObject;
+            GameObject newMoney = Instantiate(Resources.Load<GameObject>("Prefabs/Money500"));
             SpriteRenderer sr = newMoney.GetComponent<SpriteRenderer>();
 
             newMoney.transform.parent = parent.transform;
@@ -2449,20 +2449,20 @@ public class TutorialHandler : MonoBehaviour {
 
         switch (mType) {
             case Marker.markerType.DARREN:
-                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Darren Marker")) as GameObject;
+                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Darren Marker"));
                 break;
             case Marker.markerType.LISA:
-                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Lisa Marker")) as GameObject;
+                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Lisa Marker"));
                 break;
 
             case Marker.markerType.SANDRA:
-                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Sandra Marker")) as GameObject;
+                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Sandra Marker"));
                 break;
             case Marker.markerType.TOM:
-                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Tom Marker")) as GameObject;
+                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Tom Marker"));
                 break;
             case Marker.markerType.EARL:
-                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Earl Marker")) as GameObject;
+                temp = Instantiate(Resources.Load<GameObject>("Prefabs/Earl Marker"));
                 break;
             default:
                 Debug.Log("ERROR: reached default case in marker prefab creation!");
@@ -2489,16 +2489,16 @@ public class TutorialHandler : MonoBehaviour {
 
             switch (Globals.Instance.curPlayer.Color) {
                 case Globals.turn.NAVY:
-                    newPos.z -= 2 * markerAmt;
+                    newPos.z -= STARTPOSOFFSET * markerAmt;
                     break;
                 case Globals.turn.CYAN:
-                    newPos.x -= 2 * markerAmt;
+                    newPos.x -= STARTPOSOFFSET * markerAmt;
                     break;
                 case Globals.turn.RED:
-                    newPos.z += 2 * markerAmt;
+                    newPos.z += STARTPOSOFFSET * markerAmt;
                     break;
                 case Globals.turn.SILVER:
-                    newPos.x += 2 * markerAmt;
+                    newPos.x += STARTPOSOFFSET * markerAmt;
                     break;
                 default:
                     break;
@@ -2511,7 +2511,7 @@ public class TutorialHandler : MonoBehaviour {
 
     void CreateMailTruckPrefab(int mailtruckSpawnPos) {
 
-        GameObject temp = Instantiate(Resources.Load<GameObject>("Prefabs/MailTruck Marker")) as GameObject;
+        GameObject temp = Instantiate(Resources.Load<GameObject>("Prefabs/MailTruck Marker"));
 
         string name = temp.name;
         temp.name = name.Substring(0, name.Length - 7);
@@ -2594,23 +2594,23 @@ public class TutorialHandler : MonoBehaviour {
         GameObject go = null;
         switch (type) {
             case Marker.markerType.DARREN:
-                go = Instantiate(Resources.Load<GameObject>("Prefabs/Darren Marker")) as GameObject;
+                go = Instantiate(Resources.Load<GameObject>("Prefabs/Darren Marker"));
                 break;
             case Marker.markerType.EARL:
-                go = Instantiate(Resources.Load<GameObject>("Prefabs/Earl Marker")) as GameObject;
+                go = Instantiate(Resources.Load<GameObject>("Prefabs/Earl Marker"));
                 break;
             case Marker.markerType.LISA:
-                go = Instantiate(Resources.Load<GameObject>("Prefabs/Lisa Marker")) as GameObject;
+                go = Instantiate(Resources.Load<GameObject>("Prefabs/Lisa Marker"));
                 break;
             case Marker.markerType.MAILTRUCK:
-                go = Instantiate(Resources.Load<GameObject>("Prefabs/MailTruck Marker")) as GameObject;
+                go = Instantiate(Resources.Load<GameObject>("Prefabs/MailTruck Marker"));
 
                 break;
             case Marker.markerType.SANDRA:
-                go = Instantiate(Resources.Load<GameObject>("Prefabs/Sandra Marker")) as GameObject;
+                go = Instantiate(Resources.Load<GameObject>("Prefabs/Sandra Marker"));
                 break;
             case Marker.markerType.TOM:
-                go = Instantiate(Resources.Load<GameObject>("Prefabs/Tom Marker")) as GameObject;
+                go = Instantiate(Resources.Load<GameObject>("Prefabs/Tom Marker"));
                 break;
             default:
                 break;
@@ -2717,7 +2717,7 @@ public class TutorialHandler : MonoBehaviour {
 
         // NOTSET hides the third name and its move box, so only the active boxes add up in the
         // split total.
-        if ((int)name3 == (int)Marker.markerType.NOTSET) {
+        if (name3 == Marker.markerType.NOTSET) {
             Debug.Log("hiding 3rd name");
             splitName3.gameObject.SetActive(false);
             moveAmt3.transform.parent.gameObject.SetActive(false);
