@@ -2460,15 +2460,10 @@ public class GameHandler : MonoBehaviour
 	{
 		splitWindow.SetActive(true);
 
-		//get marker name from type
-		string names1 = GetMarkerName(name1);
-		string names2 = GetMarkerName(name2);
-		string names3 = GetMarkerName(name3);
-		
-		// set name text
-		splitName1.text = names1;
-		splitName2.text = names2;
-		splitName3.text = names3;
+		// set name text from the marker type
+		splitName1.text = GetMarkerName(name1);
+		splitName2.text = GetMarkerName(name2);
+		splitName3.text = GetMarkerName(name3);
 		
 		// set color based on type
 		moveAmt1.color = GetMarkerColor(name1);

@@ -2702,13 +2702,9 @@ public class TutorialHandler : MonoBehaviour {
 
         splitWindow.SetActive(true);
 
-        String temp1 = GetMarkerName(name1);
-        String temp2 = GetMarkerName(name2);
-        String temp3 = GetMarkerName(name3);
-
-        splitName1.text = temp1;
-        splitName2.text = temp2;
-        splitName3.text = temp3;
+        splitName1.text = GetMarkerName(name1);
+        splitName2.text = GetMarkerName(name2);
+        splitName3.text = GetMarkerName(name3);
 
 
         moveAmt1.color = GetMarkerColor(name1);
